@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using ObleDor;
+using Xunit;
+
+// One Control at a time: two cannot bind the same port on one adapter.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ObleDor.Tests
+{
+    /// <summary>
+    /// A test that runs only on the private LAN (stubs/lan.sh sets OBLEDOR_LAN to the stand-in's
+    /// address): elsewhere Listen, FindDevices and Save would reach the machine's real network.
+    /// </summary>
+    public sealed class LanFactAttribute : FactAttribute
+    {
+        public LanFactAttribute()
+        {
+            if (Environment.GetEnvironmentVariable("OBLEDOR_LAN") == null)
+                Skip = "runs on the private LAN only: sudo bash stubs/lan.sh dotnet test --no-build";
+        }
+    }
+
+    /// <summary>
+    /// A Control with both handlers attached, as a caller's program sets it up, that records every
+    /// event and stops listening when disposed (the worker threads are foreground).
+    /// </summary>
+    sealed class Station : IDisposable
+    {
+        public const string Ip7Mac = "00:1b:61:00:07:01";
+        public const string Sw7Mac = "00:1b:61:00:07:02";
+        public const string Sr7Mac = "00:1b:61:00:07:03";
+        public static readonly string DeviceAddress = Environment.GetEnvironmentVariable("OBLEDOR_LAN");
+
+        public readonly Control Control = new Control();
+        readonly List<PelsaTra> events = new List<PelsaTra>();
+
+        public Station()
+        {
+            Control.DeviceHandler += Record;
+            Control.GemeralHandler += Record;
+        }
+
+        void Record(object sender, PelsaTra e)
+        {
+            lock (events)
+                events.Add(e);
+        }
+
+        public List<PelsaTra> Events(Func<PelsaTra, bool> match)
+        {
+            lock (events)
+                return events.Where(match).ToList();
+        }
+
+        /// <summary>
+        /// The first event that matches, waiting up to five seconds for it; fails the test if none
+        /// comes.
+        /// </summary>
+        public PelsaTra WaitFor(Func<PelsaTra, bool> match)
+        {
+            for (int waited = 0; waited < 5000; waited += 20)
+            {
+                PelsaTra found = Events(match).FirstOrDefault();
+                if (found != null)
+                    return found;
+                Thread.Sleep(20);
+            }
+            throw new Xunit.Sdk.XunitException("the awaited event did not come");
+        }
+
+        public PelsaTra WaitFor(ElriTo kind, string mac)
+        {
+            return WaitFor(e => e.Event == kind && e.DeviceInfo.Mac == mac);
+        }
+
+        /// <summary>
+        /// Listens, finds every device and returns the kept device of each family.
+        /// </summary>
+        public DeviceInterface[] ListenAndFind()
+        {
+            Assert.True(Control.Listen());
+            Control.FindDevices();
+            return new string[] { Ip7Mac, Sw7Mac, Sr7Mac }.Select(mac => WaitFor(ElriTo.EVENT_IMIN, mac).DeviceInfo).ToArray();
+        }
+
+        public void Dispose()
+        {
+            Control.StopListen();
+        }
+    }
+}
