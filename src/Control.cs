@@ -166,10 +166,13 @@ namespace ObleDor
             addEvent(e);
         }
 
+        /// <summary>
+        /// Keeps the kind the worker set (EVENT_IMIN, EVENT_SETC or EVENT_WIFI_INFORMATION) and
+        /// names the event after it, such as "SETC".
+        /// </summary>
         internal virtual void OnEventImin(PelsaTra e)
         {
-            e.Event = ElriTo.EVENT_IMIN;
-            e.eventName = "IMIN";
+            e.eventName = e.Event.ToString().Substring("EVENT_".Length);
             addEvent(e);
         }
 

@@ -217,7 +217,7 @@ namespace ObleDor
             IPEndPoint target = new IPEndPoint(IPAddress.Broadcast, 1459);
             Adapter.SendTo(classInfo.Adapters, packet, packet.Length, target);
 
-            return (Adapter.SendFromBestAdapter(classInfo, packet, remote) == configArray.Length);
+            return (Adapter.SendFromBestAdapter(classInfo, packet, remote) == packet.Length);
         }
 
         /// <summary>

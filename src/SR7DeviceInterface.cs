@@ -250,7 +250,7 @@ namespace ObleDor
 
             // The result depends only on the byte count reported by the direct send, not on the
             // broadcast.
-            return (Adapter.SendFromBestAdapter(classInfo, byConfigPacket, endptSrc) == byNew.Length);
+            return (Adapter.SendFromBestAdapter(classInfo, byConfigPacket, endptSrc) == byConfigPacket.Length);
         }
         /** Will only check IF the packet size is ok, since the structure is defined by revision code in it  */
         public void updateDevice(byte[] config)

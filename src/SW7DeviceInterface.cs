@@ -205,7 +205,7 @@ namespace ObleDor
         /// <summary>
         /// Packs the current fields and sends them to the device. It returns true without sending
         /// anything when the packed bytes equal the bytes last read. Otherwise it returns whether
-        /// the unicast send reported saveConfig.Length bytes. It throws on a read-only object, and
+        /// the unicast send reported the whole packet's length. It throws on a read-only object, and
         /// also when any address string fails IPAddress.Parse inside SaveToArray.
         /// </summary>
         public bool Save()
@@ -248,9 +248,8 @@ namespace ObleDor
 
             // Send packet on all adapters
             Adapter.SendTo(classInfo.Adapters, packet, packet.Length, target_bcast);
-            // Success is judged against the config length, not against the 1028-byte packet
-            // length.
-            return Adapter.SendFromBestAdapter(classInfo, packet, target) == saveConfig.Length;
+            // Success is judged against the whole 1028-byte packet, header included.
+            return Adapter.SendFromBestAdapter(classInfo, packet, target) == packet.Length;
         }
 
 

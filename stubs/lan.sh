@@ -3,8 +3,8 @@
 # 10.77.59.1) and the devices' side (obledor-dev, 10.77.59.2), with the device stand-in
 # (stubs/DeviceStandIn) on the devices' side. Nothing the library sends can leave them.
 # Usage, as root: bash stubs/lan.sh COMMAND [ARGS...]
-#   builds the solution outside the namespaces (they have no route to the package registry),
-#   creates the namespaces if missing, starts the stand-in, runs COMMAND on the computer's side
+#   builds the solution and the native stand-in (stubs/iphlpapi) outside the namespaces (they
+#   have no route to the package registry), creates the namespaces if missing, starts the stand-in, runs COMMAND on the computer's side
 #   and stops the stand-in when COMMAND ends. COMMAND sees OBLEDOR_LAN, the devices' address.
 # Settings: IP7_FIRMWARE=5.3 (default 7.1) is the stand-in IP7 unit's firmware;
 #           STANDIN=off runs COMMAND with no stand-in.
@@ -14,6 +14,8 @@ pc=obledor-pc dev=obledor-dev pc_addr=10.77.59.1 dev_addr=10.77.59.2
 [ "$(id -u)" = 0 ] || { echo "lan.sh: run as root" >&2; exit 2; }
 
 out=$(dotnet build "$root/ObleDor.slnx" -nologo -v q 2>&1) || { echo "$out"; exit 1; }
+# The stand-in for Windows' iphlpapi.dll, which Save's route lookup calls.
+gcc -shared -fPIC -O2 -o "$root/stubs/iphlpapi/libiphlpapi.dll.so" "$root/stubs/iphlpapi/iphlpapi.c"
 
 if ! { ip netns list | grep -qw $pc && ip netns list | grep -qw $dev; }; then
   ip netns del $pc 2>/dev/null || true
@@ -44,4 +46,4 @@ if [ "${STANDIN:-on}" != off ]; then
 fi
 
 export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1 DOTNET_SKIP_FIRST_TIME_EXPERIENCE=1
-ip netns exec $pc env OBLEDOR_LAN=$dev_addr "$@"
+ip netns exec $pc env OBLEDOR_LAN=$dev_addr LD_LIBRARY_PATH="$root/stubs/iphlpapi${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}" "$@"

@@ -1,6 +1,8 @@
 // Finds the devices on the network and prints each device event.
-// Usage: FindDevices [MAC NEWNAME]   (with a MAC and a name, renames that unit and saves it)
+// Usage: FindDevices [MAC NEWNAME]   (with a MAC and a name, renames that unit, saves it and
+// finds the devices again)
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using ObleDor;
 
@@ -24,12 +26,36 @@ namespace FindDevices
 
         static void Main(string[] args)
         {
+            Dictionary<string, DeviceInterface> devices = new Dictionary<string, DeviceInterface>();
             Control control = new Control();
-            control.DeviceHandler += (sender, e) => Print(e);
+            control.DeviceHandler += (sender, e) =>
+            {
+                lock (devices)
+                    devices[e.DeviceInfo.Mac] = e.DeviceInfo;
+                Print(e);
+            };
 
             control.Listen();
             control.FindDevices();
             Thread.Sleep(3000);
+
+            DeviceInterface device;
+            if (args.Length == 2 && devices.TryGetValue(args[0].ToLowerInvariant(), out device))
+            {
+                // The device in an event is read-only: edit and save a copy.
+                DeviceInterface copy = device.MakeCopy();
+                if (copy.isIP7Device)
+                    copy.IP7.Name = args[1];
+                else if (copy.isSW7Device)
+                    copy.SW7.Name = args[1];
+                else
+                    copy.SR7.Name = args[1];
+                Console.WriteLine(string.Format("Save: {0}", copy.Save()));
+                Thread.Sleep(1000);
+
+                control.FindDevices();
+                Thread.Sleep(2000);
+            }
             control.StopListen();
         }
     }

@@ -56,14 +56,14 @@ namespace ObleDor.Tests
         }
 
         /// <summary>
-        /// The first event that matches, waiting up to five seconds for it; fails the test if none
-        /// comes.
+        /// The first event that matches after the first skip ones, waiting up to five seconds for
+        /// it; fails the test if none comes.
         /// </summary>
-        public PelsaTra WaitFor(Func<PelsaTra, bool> match)
+        public PelsaTra WaitFor(Func<PelsaTra, bool> match, int skip = 0)
         {
             for (int waited = 0; waited < 5000; waited += 20)
             {
-                PelsaTra found = Events(match).FirstOrDefault();
+                PelsaTra found = Events(match).Skip(skip).FirstOrDefault();
                 if (found != null)
                     return found;
                 Thread.Sleep(20);
@@ -84,6 +84,18 @@ namespace ObleDor.Tests
             Assert.True(Control.Listen());
             Control.FindDevices();
             return new string[] { Ip7Mac, Sw7Mac, Sr7Mac }.Select(mac => WaitFor(ElriTo.EVENT_IMIN, mac).DeviceInfo).ToArray();
+        }
+
+        /// <summary>
+        /// Saves an edited copy, which must report success, and returns the device's EVENT_SETC
+        /// answer.
+        /// </summary>
+        public PelsaTra Save(DeviceInterface copy)
+        {
+            Func<PelsaTra, bool> answer = e => e.Event == ElriTo.EVENT_SETC && e.DeviceInfo.Mac == copy.Mac;
+            int before = Events(answer).Count;
+            Assert.True(copy.Save());
+            return WaitFor(answer, before);
         }
 
         public void Dispose()
