@@ -101,21 +101,20 @@ namespace ObleDor
             }
 
         /// <summary>
-        /// Only matches devices already in the list and never adds one; SR7 devices are not
-        /// compared. The MAC is compared as lower-case colon-separated text.
+        /// Only matches devices already in the list, of any family, and never adds one. The MAC at
+        /// the packet's start is compared as lower-case colon-separated text, so a WiFi report
+        /// finds its device too.
         /// </summary>
         public static DeviceInterface findDevice(byte[] packet, Info classInfo)
             {
-            GalneTo testSt = new GalneTo(packet);
+            string mac = MacAddress.ToString(packet);
 
             // Device must be already in device chain
             lock (classInfo.oLockDevices)
                 {
                 foreach (DeviceInterface device in classInfo.Devices)
                     {
-                    if (device.isIP7Device && device.IP7.Mac == testSt.Mac)
-                        return device;
-                    else if (device.isSW7Device && device.SW7.Mac == testSt.Mac)
+                    if (device.Mac == mac)
                         return device;
                     }
 

@@ -210,9 +210,10 @@ namespace ObleDor {
                     return;
                 }
 
-                // WiFi packets only update devices already in the list. An unknown MAC is logged
-                // and the packet is dropped, so WiFi data never creates a device.
-                foundDevice = IP7DeviceInterface.findDevice(DataBytes, classInfo);
+                // WiFi packets only update devices already in the list, found by the MAC at the
+                // packet's start. An unknown MAC is logged and the packet is dropped, so WiFi data
+                // never creates a device.
+                foundDevice = GalneTo.findDevice(DataBytes, classInfo);
                 if (foundDevice == null) {
                     classInfo.OutputDebug("doUdpReceive: Could not find IP7 device with MAC={0}",
                         MacAddress.ToString(DataBytes));
@@ -242,12 +243,13 @@ namespace ObleDor {
                     return;
                 }
 
-                // The profile is applied to the SW7 or IP7 part only. A device of another family
-                // is not updated, yet still raises EVENT_IMIA.
+                // The profile is applied to whichever family the device is.
                 if (foundDevice.isSW7Device) {
                     foundDevice.SW7.updateAudioProfile(DataBytes);
                 } else if (foundDevice.isIP7Device) {
                     foundDevice.IP7.updateAudioProfile(DataBytes);
+                } else if (foundDevice.isSR7Device) {
+                    foundDevice.SR7.updateAudioProfile(DataBytes);
                 }
 
                 Event.Event = ElriTo.EVENT_IMIA;

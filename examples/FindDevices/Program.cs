@@ -1,4 +1,5 @@
-// Finds the devices on the network and prints each device event.
+// Finds the devices on the network and prints each device event, with the WiFi and audio-profile
+// reports.
 // Usage: FindDevices [MAC NEWNAME]   (with a MAC and a name, renames that unit, saves it and
 // finds the devices again)
 using System;
@@ -22,6 +23,16 @@ namespace FindDevices
             else
                 Console.WriteLine(string.Format("{0} SR7 {1} \"{2}\" {3} v{4} {5}", e.eventName, device.Mac, device.SR7.Name,
                     device.SR7.LocalIpAddress, device.SR7.Version, device.SR7.BoardTypeString));
+
+            if (e.Event == ElriTo.EVENT_WIFI_INFORMATION)
+                Console.WriteLine(string.Format("    WiFi: SSID \"{0}\", address {1}/{2}, {3}", device.WiFi.SSID,
+                    device.WiFi.WirelessAddress, device.WiFi.WirelessSubnet, device.WiFi.Encryption));
+            if (e.Event == ElriTo.EVENT_IMIA)
+            {
+                GalneTo profile = device.isIP7Device ? device.IP7.AudioProfile : device.isSW7Device ? device.SW7.AudioProfile : device.SR7.AudioProfile;
+                Console.WriteLine(string.Format("    Audio profile {0} \"{1}\", register 0x{2:x4} = {3}", profile.ProfileNumber,
+                    profile.Name, profile.GetRegister(1).Register, profile.GetRegister(1).Value));
+            }
         }
 
         static void Main(string[] args)
