@@ -68,7 +68,7 @@ namespace ObleDor
                 StopListen();
             }
 
-            // The worker is created once and reused across later Listen calls.
+            // StopListen and a failed Listen drop the stopped worker, so a new one starts here.
             if (classInfo.Worker == null)
             {
                 classInfo.Worker = new Worker(classInfo);
@@ -101,6 +101,7 @@ namespace ObleDor
                 if (classInfo.Worker != null)
                 {
                     classInfo.Worker.waitStop();
+                    classInfo.Worker = null;
                 }
 
                 return false;
@@ -138,6 +139,7 @@ namespace ObleDor
             if (classInfo.Worker != null)
             {
                 classInfo.Worker.waitStop();
+                classInfo.Worker = null;
             }
 
             return false;

@@ -9,7 +9,7 @@ namespace ObleDor.Tests
     public class FindAndReadTests
     {
         [LanFact]
-        public void ListenBindsTheAdapterAndStopListenReleasesIt()
+        public void ListenBindsTheAdapterStopListenReleasesItAndListenAgainReceives()
         {
             using (Station station = new Station())
             {
@@ -18,6 +18,11 @@ namespace ObleDor.Tests
 
                 station.Control.StopListen();
                 Assert.All(station.Control.classInfo.Adapters, adapter => Assert.False(adapter.isStarted));
+
+                // Listening again, on another port, receives again.
+                Assert.True(station.Control.Listen(5002));
+                station.Control.FindDevices();
+                Assert.Equal(Station.Sr7Mac, station.WaitFor(ElriTo.EVENT_IMIN, Station.Sr7Mac).DeviceInfo.Mac);
             }
         }
 
