@@ -241,8 +241,9 @@ namespace ObleDor
         {
             // The packet length must exactly match the size FindIminSize derives from the version
             // bytes at 40 and 41, or this throws. Because of that, each later "config.Length"
-            // check works as a version gate: a 117-byte packet stops at the DNS block, 144 and 192
-            // stop before SIP, 512 stops before the STUN block, and 1024 reads everything.
+            // check works as a version gate: a 117-byte packet stops at the DNS block, 144 before
+            // the I/O board config at 144, 192 before SIP, 512 before the STUN block, and 1024
+            // reads everything.
             int desiredLen = FindIminSize(config);
 
             // A result of 0 means fewer than 42 bytes were given, too few to read the version.
@@ -370,6 +371,10 @@ namespace ObleDor
             if(config.Length < 139)
                 return;
 
+            // Bytes 139 and 140 hold the low 16 bits of the blind options. The high 16 bits are
+            // merged in from 172 below, so packets that stop before 172 leave the upper half zero.
+            nIntercomOptionsBlind = ElbeVik.getUInt16(config, 139);
+
             nAgcMicLevel = config[141];
 
 
@@ -379,15 +384,15 @@ namespace ObleDor
             byExtI2CioTypes = new byte[2];
             Buffer.BlockCopy(config, 142, byExtI2CioTypes, 0, 2);
 
+            // A 144-byte record ends here.
+            if(config.Length <= 144)
+                return;
+
             byExtI2CioConfig = new byte[2];
             Buffer.BlockCopy(config, 144, byExtI2CioConfig, 0, 2);
 
             byExtI2Cserial = new byte[4];
             Buffer.BlockCopy(config, 146, byExtI2Cserial, 0, 4);
-
-            // Bytes 139 and 140 hold the low 16 bits of the blind options. The high 16 bits are
-            // merged in from 172 below, so packets that stop before 172 leave the upper half zero.
-            nIntercomOptionsBlind = ElbeVik.getUInt16(config, 139);
 
             nFixedRtpPort = ElbeVik.getUInt16(config, 150);
             sPassword = ElbeVik.ArrayToString(config, 152, 16);
@@ -588,6 +593,10 @@ namespace ObleDor
             // The I/O board and serial bytes are written back as edited in place by the External
             // IO Board setters.
             Buffer.BlockCopy(byExtI2CioTypes, 0, newConfig, 142, 2);
+
+            if (newConfig.Length <= 144)
+                return newConfig;
+
             Buffer.BlockCopy(byExtI2CioConfig, 0, newConfig, 144, 2);
             Buffer.BlockCopy(byExtI2Cserial, 0, newConfig, 146, 4);
             
@@ -609,7 +618,7 @@ namespace ObleDor
             newConfig[178] = (byte)this.AmbientNoiseLevel;
             newConfig[179] = (byte)this.AmbientNoiseSensitivity;
 
-            if(newConfig.Length < 192)
+            if(newConfig.Length <= 192)
                 return newConfig;
 
             ElbeVik.setUInt16(newConfig, 192, this.nSipOptions);            
@@ -2290,18 +2299,15 @@ namespace ObleDor
 
         public List<ComboBoxData> SensorTypesDataSource { get { return (sensorTypes); } }
         
-        /// <summary>
-        /// This is the same NIC bit 0x20 as isADAmode, so the two always read the same.
-        /// </summary>
         public bool isSensorActiveHigh
         {
             get
             {
-                return ((nNicOptions & 0x20) != 0) ? true : false;
+                return ((nNicOptions & 0x02) != 0) ? true : false;
             }
             set
             {
-                uint val = 0x20;
+                uint val = 0x02;
 
                 if (bReadOnly == true)
                     throw new Exception(IP7ReadOnlyMessage);
@@ -2333,9 +2339,6 @@ namespace ObleDor
             }
         }
 
-        /// <summary>
-        /// Shares bit 0x20 with isSensorActiveHigh.
-        /// </summary>
         public bool isADAmode
         {
             get
