@@ -81,7 +81,7 @@ namespace DeviceStandIn
             udp.Send(packet, packet.Length, to);
         }
 
-        static int Main(string[] args)
+        static void Main(string[] args)
         {
             IPAddress address = IPAddress.Parse(args[0]);
             string[] firmware = (args.Length > 1 ? args[1] : "7.1").Split('.');
