@@ -31,7 +31,7 @@ namespace ObleDor {
         }		
         //A reference property with only a "get"--a "read-only" property of type bool
         public bool isRunning {
-            get { return WorkerThread != null; }
+            get { return WorkerThread.IsAlive; }
         }
 
         /// <summary>
@@ -76,7 +76,13 @@ namespace ObleDor {
                         NewEvent = classInfo.events[0];
                         classInfo.events.RemoveAt(0);
                     }
-                    this.doEvent(NewEvent);
+                    // A host handler that throws must not end this thread, or no later event
+                    // would be delivered.
+                    try {
+                        this.doEvent(NewEvent);
+                    }
+                    catch (Exception) {
+                    }
                     NewEvent = null;
                 }
                 else {

@@ -31,6 +31,8 @@ namespace ObleDor.Tests
         {
             using (Station station = new Station())
             {
+                // A host handler that throws stops no later event.
+                station.Control.DeviceHandler += (sender, e) => throw new System.Exception("host handler");
                 DeviceInterface[] devices = station.ListenAndFind();
 
                 Assert.Equal("IP7 Stand-in", station.WaitFor(ElriTo.EVENT_IMIN, Station.Ip7Mac).EventDeviceInfo.IP7.Name);
