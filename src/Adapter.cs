@@ -29,7 +29,7 @@ namespace ObleDor
         /// <summary>
         /// Binds to the first IPv4 unicast address of the interface only; any further IPv4
         /// addresses on the same interface are ignored. Any failure is logged and rethrown as a
-        /// plain Exception, so bStarted stays false.
+        /// plain Exception, so bStarted stays false and the socket is closed.
         /// </summary>
         public bool Start(int port)
             {
@@ -71,6 +71,13 @@ namespace ObleDor
             catch (Exception e)
                 {
                 string adapterName = current_address != null ? current_address.Address.ToString() : nic.Name;
+                // stop() closes only a started socket, so a socket bound before the failure is
+                // released here.
+                if (client != null)
+                    {
+                    client.Close();
+                    client = null;
+                    }
                 this.classInfo.OutputDebug(string.Format("Adapter:Start exception for adapter '{0}' msg='{1}'", adapterName, e.Message));
                 throw new Exception(string.Format("Adapter:Start exception for adapter '{0}' msg='{1}'", adapterName, e.Message));
                 }

@@ -161,11 +161,11 @@ namespace ObleDor
                 {
                     // We were passed a URL string and need to determine the IP address - use DNS
                     classInfo.OutputDebug("SetupUdpAccess: address '{0}' is not an IP address - trying DNS lookup", distantAddress);
-                    // Single() throws if DNS returns no IPv4 address or more than one. The general
-                    // catch handles this and the method returns null.
+                    // The first IPv4 address is used; First() throws if DNS returns none. The
+                    // general catch handles this and the method returns null.
                     ipResult = (from thisIP in System.Net.Dns.GetHostAddresses(distantAddress)
                                 where thisIP.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork
-                                select thisIP).Single();
+                                select thisIP).First();
                     uiDestIpAddr = BitConverter.ToUInt32(ipResult.GetAddressBytes(), 0);
                 }
 
@@ -341,7 +341,9 @@ namespace ObleDor
             UInt32 testMask;
             foreach (UnicastIPAddressInformation unic in ni.GetIPProperties().UnicastAddresses)
             {
-                // IPv6 entries are included here, and ToUInt32 reads only their first four bytes.
+                // IPv6 entries have no IPv4 mask, which would match any address, so they are skipped.
+                if (unic.Address.AddressFamily != AddressFamily.InterNetwork)
+                    continue;
                 testNet = BitConverter.ToUInt32(unic.Address.GetAddressBytes(), 0);
                 testMask = BitConverter.ToUInt32(unic.IPv4Mask.GetAddressBytes(), 0);
                 if ((address & testMask) == (testNet & testMask))

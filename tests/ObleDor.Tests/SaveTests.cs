@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using ObleDor;
 using Xunit;
 
@@ -83,6 +84,19 @@ namespace ObleDor.Tests
                 Assert.True(saved.getMic(9));
                 Assert.False(saved.getMic(5));
                 Assert.False(saved.getSpeaker(9));
+            }
+        }
+
+        [LanFact]
+        public void TheBestAdapterForTheComputersOwnAddressIsThatAdapter()
+        {
+            using (Station station = new Station())
+            {
+                Assert.True(station.Control.Listen());
+                IPAddress own = ((IPEndPoint)station.Control.classInfo.Adapters[0].client.Client.LocalEndPoint).Address;
+
+                // The route goes through the loopback adapter, whose IPv6 address must not match.
+                Assert.Equal(own, Info.GetBestAdapterAddress(station.Control.classInfo, own.ToString()));
             }
         }
 
