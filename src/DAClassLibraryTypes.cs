@@ -250,7 +250,7 @@ namespace ObleDor {
         CFG_1_BY_SW_ZG4 = 0x00000010,
         CFG_1_BY_SW_ZG5 = 0x00000020,
         CFG_1_BY_SW_ZG6 = 0x00000040,
-        CFG_1_BY_SW_ZG7 = 0x40000000,
+        CFG_1_BY_SW_ZG7 = 0x00000080,
         CFG_1_BY_SW_ZG8 = 0x00000100,
         CFG_1_BY_SW_IDLE_AUDIO_ADDRESS = 0x00040000,
         CFG_1_BY_SW_IDLE_AUDIO_PORT = 0x00080000,
@@ -401,11 +401,11 @@ namespace ObleDor {
         public IntPtr lpData;
         public uint dwBufferLength;
         public uint dwBytesRecorded;
-        public uint dwUser;
+        public IntPtr dwUser;
         public uint dwFlags;
         public uint dwLoops;
         public IntPtr lpNext;
-        public uint reserved;
+        public IntPtr reserved;
     }
 
     internal enum WAVEHDR_FLAG : int {

@@ -229,11 +229,18 @@ namespace ObleDor
         }
 
         /// <summary>
-        /// Replaces the WiFi interface with no read-only check. isWiFiDevice becomes true from here
-        /// on.
+        /// A settings report replaces the WiFi interface with no read-only check, and isWiFiDevice
+        /// becomes true from here on. An access point report (266 bytes) goes to the WiFi
+        /// interface already kept, which keeps its settings.
         /// </summary>
         public void updateWiFi(byte[] packet)
         {
+            if (packet.Length == 266)
+            {
+                if (wiFi != null)
+                    wiFi.updateDevice(packet);
+                return;
+            }
             wiFi =new IP7WiFiInterface(packet);
         }
 
@@ -3140,14 +3147,14 @@ namespace ObleDor
             if (index > extBoardShift.Length)
                 throw new Exception(string.Format("IP7DeviceInterface:getExternalIOBoardType: Index {0} is invalid, must be 0-7", index));
 
-            // Boards 0 to 3 use byte 0 and boards 4 to 7 use byte 1. The field is still in its
-            // shifted position here, so it is shifted down before being compared with 2.
+            // Boards 0 to 3 use byte 0 and boards 4 to 7 use byte 1. Each field is still in its
+            // shifted position here, so it is shifted down before use.
             retIsValid = byExtI2CioTypes[extBoardTypeIndex[index]] & extBoardMask[index];
             int isValid = (int)retIsValid;
 
             if ( retIsValid != 0 )
             {
-                retVal = (byExtI2CioConfig[extBoardTypeIndex[index]] & 0x03) << extBoardShift[index];
+                retVal = (int)((byExtI2CioConfig[extBoardTypeIndex[index]] & extBoardMask[index]) >> extBoardShift[index]);
                 if ((isValid >> extBoardShift[index]) == 2)
                     retVal += 2;
                 

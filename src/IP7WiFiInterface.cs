@@ -35,11 +35,12 @@ namespace ObleDor
 
         public void updateDevice(byte[] config)
         { 
-            // A 266-byte packet goes through the access point check but then still fails the 522
-            // length check below, so only a 522-byte packet ever updates the fields.
+            // A 266-byte packet is access point information: it is checked and leaves the fields
+            // alone, and only a 522-byte packet updates them.
             if (config.Length == 266)
             {
                 updateApInformation(config);
+                return;
             }
             if (config.Length != 522)
             {

@@ -3168,7 +3168,7 @@ namespace ObleDor
         {
             get
             {
-                const UInt64 SW7CFG_Z7_CONFIGSET = 0x40000000;
+                const UInt64 SW7CFG_Z7_CONFIGSET = 0x00000080;
                 return (nWroteBits & SW7CFG_Z7_CONFIGSET) != 0;
             }
         }

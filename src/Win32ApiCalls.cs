@@ -177,7 +177,7 @@ namespace ObleDor
         [DllImport("winmm.dll", EntryPoint = "waveInGetErrorText")]
         internal static extern MMRESULT waveInGetErrorTextA(
             MMRESULT mmrError,
-            char[] pszText,
+            [Out] char[] pszText,
             uint cchText
         );
 

@@ -63,13 +63,29 @@ namespace ObleDor.Tests
         }
 
         [Fact]
+        public void AnExternalBoardTypeReadsItsOwnConfigField()
+        {
+            byte[] record = Record(1024);
+            record[40] = 7;
+            record[41] = 1;
+            record[143] = 0x04;     // board 5 (byte 1, bits 2-3) is of type 1
+            record[145] = 0x09;     // its config field is 2, board 4's is 1
+            IP7DeviceInterface ip7 = new IP7DeviceInterface(new Control().classInfo, record);
+
+            Assert.Equal(3, ip7.getExternalIOBoardType(5));
+        }
+
+        [Fact]
         public void AnSW7SettingTakenFromTheConfigFileIsRefused()
         {
             byte[] record = Record(1024);
             record[160] = 0x04;     // the web user name came from the config file
+            record[163] = 0x40;     // and the SIP call timeout, not zone group 7
+            record[109] = 15;       // MZC
             SW7DeviceInterface copy = new SW7DeviceInterface(new Control().classInfo, record).MakeCopy();
 
             copy.WebPassword = "secret";
+            copy.setMzcZone(6, copy.getMzcZone(6));
             Assert.StartsWith("This property can not be written to this device",
                 Assert.Throws<Exception>(() => copy.WebUserName = "admin").Message);
         }

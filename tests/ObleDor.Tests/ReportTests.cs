@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using ObleDor;
 using Xunit;
 
@@ -22,6 +25,17 @@ namespace ObleDor.Tests
                 Assert.Equal("WPA2_PSK", wiFi.Encryption.ToString());
                 Assert.Equal("02:00:00:00:0a:01", wiFi.AP_MAC);
                 Assert.False(wiFi.isDHCP);
+
+                // An access point report (type 1 at 6, 266 bytes) keeps the settings.
+                byte[] apReport = new byte[270];
+                Encoding.ASCII.GetBytes("IMIW").CopyTo(apReport, 0);
+                new byte[] { 0x00, 0x1B, 0x61, 0x00, 0x07, 0x01, 1 }.CopyTo(apReport, 4);
+                IPEndPoint listener = (IPEndPoint)station.Control.classInfo.Adapters[0].client.Client.LocalEndPoint;
+                using (UdpClient udp = new UdpClient(new IPEndPoint(listener.Address, 0)))
+                    udp.Send(apReport, apReport.Length, listener);
+                report = station.WaitFor(e => e.Event == ElriTo.EVENT_WIFI_INFORMATION && e.EventAddress.Address.Equals(listener.Address));
+                Assert.Equal("StandInNet", report.DeviceInfo.WiFi.SSID);
+                Assert.Equal("StandInNet", report.DeviceInfo.MakeCopy().WiFi.SSID);
             }
         }
 
