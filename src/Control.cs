@@ -146,7 +146,7 @@ namespace ObleDor
         }
 
         #region Events
-        private void addEvent(PelsaTra e)
+        private void addEvent(DAEventArgs e)
         {
             // Events whose type is not handled are dropped here and never queued.
             if (classInfo.isEventHandled(e.Event))
@@ -160,10 +160,10 @@ namespace ObleDor
             }
         }
 
-        internal virtual void OnEventPrintf(PelsaTra e)
+        internal virtual void OnEventPrintf(DAEventArgs e)
         {
             // Any Event or eventName already set by the caller is overwritten before queuing.
-            e.Event = ElriTo.EVENT_PRINT_STRING;
+            e.Event = DAEvent.EVENT_PRINT_STRING;
             e.eventName = "Print";
             addEvent(e);
         }
@@ -172,20 +172,20 @@ namespace ObleDor
         /// Keeps the kind the worker set (EVENT_IMIN, EVENT_SETC or EVENT_WIFI_INFORMATION) and
         /// names the event after it, such as "SETC".
         /// </summary>
-        internal virtual void OnEventImin(PelsaTra e)
+        internal virtual void OnEventImin(DAEventArgs e)
         {
             e.eventName = e.Event.ToString().Substring("EVENT_".Length);
             addEvent(e);
         }
 
-        internal virtual void OnEventImia(PelsaTra e)
+        internal virtual void OnEventImia(DAEventArgs e)
         {
-            e.Event = ElriTo.EVENT_IMIA;
+            e.Event = DAEvent.EVENT_IMIA;
             e.eventName = "IMIA";
             addEvent(e);
         }
 
-        internal void doGeneralHandler(PelsaTra e)
+        internal void doGeneralHandler(DAEventArgs e)
         {
             if (GemeralHandler != null)
             {
@@ -193,7 +193,7 @@ namespace ObleDor
             }
         }
 
-        internal void doDeviceHandler(PelsaTra e)
+        internal void doDeviceHandler(DAEventArgs e)
         {
             if (DeviceHandler != null)
             {

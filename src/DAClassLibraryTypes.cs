@@ -21,9 +21,9 @@ namespace ObleDor {
     /// <summary>
     /// Enumeration of events thrown by the <see cref="DADeviceClass "/>class.
     /// </summary>
-    public enum ElriTo {
+    public enum DAEvent {
         /// <summary>
-        /// A string was logged inside the DADeviceClass library.  The string is <see cref="PelsaTra.DebugString "/>.
+        /// A string was logged inside the DADeviceClass library.  The string is <see cref="DAEventArgs.PrintString "/>.
         /// </summary>
         EVENT_PRINT_STRING = 0,
         EVENT_NEW_CONNECTION,
@@ -110,14 +110,14 @@ namespace ObleDor {
     /// </summary>
     /// <param name="sender">The <see cref="DADeviceClass "/> class that threw the event.</param>
     /// <param name="e">The event parameters with additional information.</param>
-    public delegate void DeviceEventHandler(Object sender, PelsaTra e);
+    public delegate void DeviceEventHandler(Object sender, DAEventArgs e);
 
     /// <summary>
     /// Signature of the event handler for events not related to a device, such as a debug string or console output.
     /// </summary>
     /// <param name="sender">The <see cref="DADeviceClass "/> class that threw the event.</param>
     /// <param name="e">The event parameters with additional information.</param>
-    public delegate void GeneralEventHandler(Object sender, PelsaTra e);
+    public delegate void GeneralEventHandler(Object sender, DAEventArgs e);
 
     /// <summary>
     /// Bit masks for several separate configuration fields. The _0 and _1 suffixes mark the low and

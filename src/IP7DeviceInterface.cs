@@ -37,7 +37,7 @@ namespace ObleDor
         List<ComboBoxData> backGroundMusicRateTypes = new List<ComboBoxData>();
         List<ComboBoxData> micTypes = new List<ComboBoxData>();
 
-        GalneTo  audioProfile;
+        IP7AudioProfile  audioProfile;
         IP7WiFiInterface wiFi;
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace ObleDor
             }
             if (device.audioProfile != null)
             {
-                this.audioProfile = new GalneTo(device.AudioProfile);
+                this.audioProfile = new IP7AudioProfile(device.AudioProfile);
             }
         }
 
@@ -200,7 +200,7 @@ namespace ObleDor
             if (System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(byConfig, configArray))
                 return true;
 
-            ElbeVik.displayDifferences(classInfo, byConfig, configArray);
+            PacketUtils.displayDifferences(classInfo, byConfig, configArray);
 
             // The unicast target uses the address currently held in this object, which may already
             // be an edited static address. Port 1459 is used for both the unicast and the
@@ -225,7 +225,7 @@ namespace ObleDor
         /// </summary>
         public void updateAudioProfile(byte[] packet)
         {
-            audioProfile = new GalneTo(packet);
+            audioProfile = new IP7AudioProfile(packet);
         }
 
         /// <summary>
@@ -271,25 +271,25 @@ namespace ObleDor
 
             mac = new MacAddress(config, 0);
 
-            address = ElbeVik.getUInt32(config, 7);
+            address = PacketUtils.getUInt32(config, 7);
             ipAddr = new IPAddress(address);
             sIPaddress = ipAddr.ToString();
 
-            address = ElbeVik.getUInt32(config, 11);
+            address = PacketUtils.getUInt32(config, 11);
             ipAddr = new IPAddress(address);
             sSubnetmask = ipAddr.ToString();
 
-            address = ElbeVik.getUInt32(config, 15);
+            address = PacketUtils.getUInt32(config, 15);
             ipAddr = new IPAddress(address);
             sGatewayAddress = ipAddr.ToString();
 
-            IPport = ElbeVik.ntohs(ElbeVik.getUInt16(config, 19));
+            IPport = PacketUtils.ntohs(PacketUtils.getUInt16(config, 19));
 
-            address = ElbeVik.getUInt32(config, 21);
+            address = PacketUtils.getUInt32(config, 21);
             ipAddr = new IPAddress(address);
             sPeerAddress = ipAddr.ToString();
 
-            PeerPort = ElbeVik.ntohs(ElbeVik.getUInt16(config, 25));
+            PeerPort = PacketUtils.ntohs(PacketUtils.getUInt16(config, 25));
 
             // Version bytes are packed major.minor.build.revision from the high byte down. Bytes
             // 40 and 41 fill the top two bytes, so 6 and 3 give 0x06030000.
@@ -304,30 +304,30 @@ namespace ObleDor
 
             bDHCP = (config[42] != 0);
 
-            sDeviceName = ElbeVik.ArrayToString(config, 46, 48);
+            sDeviceName = PacketUtils.ArrayToString(config, 46, 48);
 
-            address = ElbeVik.getUInt32(config, 94);
+            address = PacketUtils.getUInt32(config, 94);
             ipAddr = new IPAddress(address);
             sFF1IPaddress = ipAddr.ToString();
 
-            FF1port = ElbeVik.ntohs(ElbeVik.getUInt16(config, 98));
+            FF1port = PacketUtils.ntohs(PacketUtils.getUInt16(config, 98));
 
-            address = ElbeVik.getUInt32(config, 100);
+            address = PacketUtils.getUInt32(config, 100);
             ipAddr = new IPAddress(address);
             sFF2IPaddress = ipAddr.ToString();
 
-            FF2port = ElbeVik.ntohs(ElbeVik.getUInt16(config, 104));
+            FF2port = PacketUtils.ntohs(PacketUtils.getUInt16(config, 104));
 
-            address = ElbeVik.getUInt32(config, 106);
+            address = PacketUtils.getUInt32(config, 106);
             ipAddr = new IPAddress(address);
             sFF3IPaddress = ipAddr.ToString();
 
-            FF3port = ElbeVik.ntohs(ElbeVik.getUInt16(config, 110));
+            FF3port = PacketUtils.ntohs(PacketUtils.getUInt16(config, 110));
 
             if (config.Length < 112)
                 return;
 
-            nIntercomOptions = ElbeVik.getUInt16(config, 112);
+            nIntercomOptions = PacketUtils.getUInt16(config, 112);
             nDoorSeconds = config[114];
 
             // Exactly 117 bytes ends parsing here, before the DNS field, which SaveToArray also
@@ -335,7 +335,7 @@ namespace ObleDor
             if(config.Length <= 117)
                 return;
 
-            address = ElbeVik.getUInt32(config, 117);
+            address = PacketUtils.getUInt32(config, 117);
             ipAddr = new IPAddress(address);
             sDnsAddress = ipAddr.ToString();
 
@@ -349,7 +349,7 @@ namespace ObleDor
 
             bDebugMulticast = (config[123] != 0);
 
-            address = ElbeVik.getUInt32(config, 124);
+            address = PacketUtils.getUInt32(config, 124);
             ipAddr = new IPAddress(address);
             sDebugAddress = ipAddr.ToString();
 
@@ -357,11 +357,11 @@ namespace ObleDor
 
             defaultMicrophone = config[129];
 
-            address = ElbeVik.getUInt32(config, 130);
+            address = PacketUtils.getUInt32(config, 130);
             ipAddr = new IPAddress(address);
             sMusicIpAddress = ipAddr.ToString();
 
-            MusicIpPort = ElbeVik.ntohs(ElbeVik.getUInt16(config, 134));
+            MusicIpPort = PacketUtils.ntohs(PacketUtils.getUInt16(config, 134));
 
             if(config.Length < 137)
                 return;
@@ -380,7 +380,7 @@ namespace ObleDor
 
             // Bytes 139 and 140 hold the low 16 bits of the blind options. The high 16 bits are
             // merged in from 172 below, so packets that stop before 172 leave the upper half zero.
-            nIntercomOptionsBlind = ElbeVik.getUInt16(config, 139);
+            nIntercomOptionsBlind = PacketUtils.getUInt16(config, 139);
 
             nAgcMicLevel = config[141];
 
@@ -401,8 +401,8 @@ namespace ObleDor
             byExtI2Cserial = new byte[4];
             Buffer.BlockCopy(config, 146, byExtI2Cserial, 0, 4);
 
-            nFixedRtpPort = ElbeVik.getUInt16(config, 150);
-            sPassword = ElbeVik.ArrayToString(config, 152, 16);
+            nFixedRtpPort = PacketUtils.getUInt16(config, 150);
+            sPassword = PacketUtils.ArrayToString(config, 152, 16);
 
             nAttemptsBeforeFailForward = config[168];
             nRecordingWarningDuration = config[169];
@@ -414,9 +414,9 @@ namespace ObleDor
                 return;
 
             //Fix for 1.3.0.0 through 1.3.0.3
-            nIntercomOptionsBlind |= (uint)(ElbeVik.getUInt16(config, 172) << 16);
+            nIntercomOptionsBlind |= (uint)(PacketUtils.getUInt16(config, 172) << 16);
 
-            nAmbientNoisePort = ElbeVik.getUInt16(config, 176);
+            nAmbientNoisePort = PacketUtils.getUInt16(config, 176);
 
             nAmbientNoiseLevel = config[178];
             nAmbientNoiseSensitivity = config[179];
@@ -427,32 +427,32 @@ namespace ObleDor
             // SIP ports are read with getUInt16 and no ntohs, unlike the network ports at 19, 25
             // and 98 to 110. SaveToArray mirrors this, so each field round-trips in the same byte
             // order it was read.
-            nSipOptions = ElbeVik.getUInt16(config, 192);
-            sSipRegistrar = ElbeVik.ArrayToString(config, 194, 48);
+            nSipOptions = PacketUtils.getUInt16(config, 192);
+            sSipRegistrar = PacketUtils.ArrayToString(config, 194, 48);
 
-            nSipRegistrarPort = ElbeVik.getUInt16(config, 242);
-            sSipServer = ElbeVik.ArrayToString(config, 244, 48);
+            nSipRegistrarPort = PacketUtils.getUInt16(config, 242);
+            sSipServer = PacketUtils.ArrayToString(config, 244, 48);
 
-            nSipServerPort = ElbeVik.getUInt16(config, 292);
-            nSipLocalPort = ElbeVik.getUInt16(config, 294);
-            nRtpLocalPort = ElbeVik.getUInt16(config, 296);
+            nSipServerPort = PacketUtils.getUInt16(config, 292);
+            nSipLocalPort = PacketUtils.getUInt16(config, 294);
+            nRtpLocalPort = PacketUtils.getUInt16(config, 296);
 
             // Each SIP string has a 16-byte base field here. Longer values continue in an overflow
             // area further on, handled below.
-            sSipExtension = ElbeVik.ArrayToString(config, 298, 16);
-            sSipPassword = ElbeVik.ArrayToString(config, 314, 16);
-            sSipOutdialExtension = ElbeVik.ArrayToString(config, 330, 16);
+            sSipExtension = PacketUtils.ArrayToString(config, 298, 16);
+            sSipPassword = PacketUtils.ArrayToString(config, 314, 16);
+            sSipOutdialExtension = PacketUtils.ArrayToString(config, 330, 16);
 
             if (config.Length < 314)
                 return;
 
-            sSipRegistrar2 = ElbeVik.ArrayToString(config, 346, 48);
-            nSipRegistrarPort2 = ElbeVik.getUInt16(config, 394);
+            sSipRegistrar2 = PacketUtils.ArrayToString(config, 346, 48);
+            nSipRegistrarPort2 = PacketUtils.getUInt16(config, 394);
 
-            sSipServer2 = ElbeVik.ArrayToString(config, 396, 48);
-            nSipServerPort2 = ElbeVik.getUInt16(config, 444);
+            sSipServer2 = PacketUtils.ArrayToString(config, 396, 48);
+            nSipServerPort2 = PacketUtils.getUInt16(config, 444);
 
-            sSipOpenDoor = ElbeVik.ArrayToString(config, 446, 4);
+            sSipOpenDoor = PacketUtils.ArrayToString(config, 446, 4);
             nSipTimeout = config[450];
 
             // The keep-alive and retry bytes sit at 499 and 500, just past the outdial-extension
@@ -460,7 +460,7 @@ namespace ObleDor
             nSipKeepAlivePeriod = config[499];
             nSipRegisterRetryTimeout = config[500];
 
-            sSipAuthenticationName = ElbeVik.ArrayToString(config, 451, 16);
+            sSipAuthenticationName = PacketUtils.ArrayToString(config, 451, 16);
 
             // Below 544 there is no overflow area, so SIP strings stay at 16 characters at most.
             if (config.Length < 544)
@@ -468,9 +468,9 @@ namespace ObleDor
 
             //Fix for 1.4.0.1 through 1.4.0.8
             if (sSipExtension.Length == 16)
-                sSipExtension += ElbeVik.ArrayToString(config, 512, 32);
+                sSipExtension += PacketUtils.ArrayToString(config, 512, 32);
             if (sSipPassword.Length == 16)
-                sSipPassword += ElbeVik.ArrayToString(config, 544, 32);
+                sSipPassword += PacketUtils.ArrayToString(config, 544, 32);
 
             // Below 664 the STUN, external-address and MZC fields stay at their defaults.
             if (config.Length < 664)
@@ -478,25 +478,25 @@ namespace ObleDor
 
             //Fix for 1.4.0.1 through 1.4.0.8
             if (sSipOutdialExtension.Length == 16)
-                sSipOutdialExtension += ElbeVik.ArrayToString(config, 467, 32);
+                sSipOutdialExtension += PacketUtils.ArrayToString(config, 467, 32);
             if (sSipAuthenticationName.Length == 16)
-                sSipAuthenticationName += ElbeVik.ArrayToString(config, 576, 32);
+                sSipAuthenticationName += PacketUtils.ArrayToString(config, 576, 32);
 
             // STUN status at 658, the external address at 659 and the zone count at 663 have no
             // write-back in SaveToArray. They keep the device's values because the save starts
             // from byConfig.
-            sSipStunServer = ElbeVik.ArrayToString(config, 608, 48);
-            nSipStunServerPort = ElbeVik.getUInt16(config, 656);
+            sSipStunServer = PacketUtils.ArrayToString(config, 608, 48);
+            nSipStunServerPort = PacketUtils.getUInt16(config, 656);
             nSipStunServerStatus = config[658];
             
-            address = ElbeVik.getUInt32(config, 659);
+            address = PacketUtils.getUInt32(config, 659);
             ipAddr = new IPAddress(address);
             sExternalAddress = ipAddr.ToString();
 
-            nDeviceMZCOptions = ElbeVik.getUInt16(config, 761);
+            nDeviceMZCOptions = PacketUtils.getUInt16(config, 761);
             // The MZC version is converted from network order and shown as "high:low". For
             // example, 0x0102 gives "1:2".
-            nMZCVersion = ElbeVik.ntohs(ElbeVik.getUInt16(config, 763));
+            nMZCVersion = PacketUtils.ntohs(PacketUtils.getUInt16(config, 763));
             nMzcZoneCount = config[663];
 
             // Below 760 there is no zone table, and byMzcZones stays null.
@@ -529,7 +529,7 @@ namespace ObleDor
 
             // Every address string must parse with IPAddress.Parse. An empty or malformed value
             // throws here, and Save fails before anything is sent.
-            ElbeVik.SaveString(this.sDeviceName, newConfig, 46, 48);
+            PacketUtils.SaveString(this.sDeviceName, newConfig, 46, 48);
 
             // ConfigType is a uint but is stored as one byte, so only its low 8 bits reach the
             // device.
@@ -541,23 +541,23 @@ namespace ObleDor
             Buffer.BlockCopy(IPAddress.Parse(this.sSubnetmask).GetAddressBytes(), 0, newConfig, 11, 4);
             Buffer.BlockCopy(IPAddress.Parse(this.sGatewayAddress).GetAddressBytes(), 0, newConfig, 15, 4);
 
-            ElbeVik.setUInt16(newConfig, 19, ElbeVik.ntohs(this.IPport));
+            PacketUtils.setUInt16(newConfig, 19, PacketUtils.ntohs(this.IPport));
 
             Buffer.BlockCopy(IPAddress.Parse(this.sPeerAddress).GetAddressBytes(), 0, newConfig, 21, 4);
-            ElbeVik.setUInt16(newConfig, 25, ElbeVik.ntohs(this.PeerPort));
+            PacketUtils.setUInt16(newConfig, 25, PacketUtils.ntohs(this.PeerPort));
 
             newConfig[42] = (byte)(this.bDHCP == true ? 1 : 0);
 
             Buffer.BlockCopy(IPAddress.Parse(this.sFF1IPaddress).GetAddressBytes(), 0, newConfig, 94, 4);
-            ElbeVik.setUInt16(newConfig, 98, ElbeVik.ntohs(this.FF1port));
+            PacketUtils.setUInt16(newConfig, 98, PacketUtils.ntohs(this.FF1port));
 
             Buffer.BlockCopy(IPAddress.Parse(this.sFF2IPaddress).GetAddressBytes(), 0, newConfig, 100, 4);
-            ElbeVik.setUInt16(newConfig, 104, ElbeVik.ntohs(this.FF2port));
+            PacketUtils.setUInt16(newConfig, 104, PacketUtils.ntohs(this.FF2port));
 
             Buffer.BlockCopy(IPAddress.Parse(this.sFF3IPaddress).GetAddressBytes(), 0, newConfig, 106, 4);
-            ElbeVik.setUInt16(newConfig, 110, ElbeVik.ntohs(this.FF3port));
+            PacketUtils.setUInt16(newConfig, 110, PacketUtils.ntohs(this.FF3port));
 
-            ElbeVik.setUInt16(newConfig, 112, nIntercomOptions );
+            PacketUtils.setUInt16(newConfig, 112, nIntercomOptions );
             newConfig[114] = (byte)this.nDoorSeconds;
 
             // These length checks mirror the early returns in updateDevice. They stop the method
@@ -578,7 +578,7 @@ namespace ObleDor
             newConfig[129] = (byte)this.defaultMicrophone;
 
             Buffer.BlockCopy(IPAddress.Parse(this.sMusicIpAddress).GetAddressBytes(), 0, newConfig, 130, 4);
-            ElbeVik.setUInt16(newConfig, 134, ElbeVik.ntohs(this.MusicIpPort));
+            PacketUtils.setUInt16(newConfig, 134, PacketUtils.ntohs(this.MusicIpPort));
 
             if(newConfig.Length < 137)
                 return newConfig;
@@ -593,7 +593,7 @@ namespace ObleDor
 
             // The low 16 bits of the blind options go to 139, and the high 16 bits are written to
             // 172 further down.
-            ElbeVik.setUInt16(newConfig, 139, (ushort)(this.nIntercomOptionsBlind & 0xFFFF));
+            PacketUtils.setUInt16(newConfig, 139, (ushort)(this.nIntercomOptionsBlind & 0xFFFF));
 
             newConfig[141] = (byte)this.nAgcMicLevel;
 
@@ -607,8 +607,8 @@ namespace ObleDor
             Buffer.BlockCopy(byExtI2CioConfig, 0, newConfig, 144, 2);
             Buffer.BlockCopy(byExtI2Cserial, 0, newConfig, 146, 4);
             
-            ElbeVik.setUInt16(newConfig, 150, (ushort)this.nFixedRtpPort );
-            ElbeVik.SaveString(Password, newConfig, 152, 16);
+            PacketUtils.setUInt16(newConfig, 150, (ushort)this.nFixedRtpPort );
+            PacketUtils.SaveString(Password, newConfig, 152, 16);
             
             newConfig[168] = (byte)this.nAttemptsBeforeFailForward;
             newConfig[169] = (byte)this.nRecordingWarningDuration;
@@ -619,46 +619,46 @@ namespace ObleDor
             if(newConfig.Length < 172)
                 return newConfig;
 
-            ElbeVik.setUInt16(newConfig, 172, (ushort)(this.nIntercomOptionsBlind >> 16));
+            PacketUtils.setUInt16(newConfig, 172, (ushort)(this.nIntercomOptionsBlind >> 16));
 
-            ElbeVik.setUInt16(newConfig, 176, this.AmbientNoisePort);
+            PacketUtils.setUInt16(newConfig, 176, this.AmbientNoisePort);
             newConfig[178] = (byte)this.AmbientNoiseLevel;
             newConfig[179] = (byte)this.AmbientNoiseSensitivity;
 
             if(newConfig.Length <= 192)
                 return newConfig;
 
-            ElbeVik.setUInt16(newConfig, 192, this.nSipOptions);            
-            ElbeVik.SaveString(this.sSipRegistrar, newConfig, 194, 48);
+            PacketUtils.setUInt16(newConfig, 192, this.nSipOptions);            
+            PacketUtils.SaveString(this.sSipRegistrar, newConfig, 194, 48);
 
-            ElbeVik.setUInt16(newConfig, 242, this.nSipRegistrarPort);
-            ElbeVik.SaveString(this.sSipServer, newConfig, 244, 48);
+            PacketUtils.setUInt16(newConfig, 242, this.nSipRegistrarPort);
+            PacketUtils.SaveString(this.sSipServer, newConfig, 244, 48);
             
-            ElbeVik.setUInt16(newConfig, 292, this.nSipServerPort);
-            ElbeVik.setUInt16(newConfig, 294, this.SipLocalPort);
-            ElbeVik.setUInt16(newConfig, 296, this.RtpLocalPort);
+            PacketUtils.setUInt16(newConfig, 292, this.nSipServerPort);
+            PacketUtils.setUInt16(newConfig, 294, this.SipLocalPort);
+            PacketUtils.setUInt16(newConfig, 296, this.RtpLocalPort);
 
             if (newConfig.Length < 314)
                 return newConfig;
 
-            ElbeVik.SaveString(this.SipExtension, newConfig, 298, 16);
-            ElbeVik.SaveString(this.SipPassword, newConfig, 314, 16);
-            ElbeVik.SaveString(this.SipOutdialExtension, newConfig, 330, 16);
+            PacketUtils.SaveString(this.SipExtension, newConfig, 298, 16);
+            PacketUtils.SaveString(this.SipPassword, newConfig, 314, 16);
+            PacketUtils.SaveString(this.SipOutdialExtension, newConfig, 330, 16);
 
 
-            ElbeVik.SaveString(this.SipRegistrar2, newConfig, 346, 48);
-            ElbeVik.setUInt16(newConfig, 394, this.nSipRegistrarPort2);
+            PacketUtils.SaveString(this.SipRegistrar2, newConfig, 346, 48);
+            PacketUtils.setUInt16(newConfig, 394, this.nSipRegistrarPort2);
 
-            ElbeVik.SaveString(this.SipServer2, newConfig, 396, 48);
-            ElbeVik.setUInt16(newConfig, 444, this.nSipServerPort2);
+            PacketUtils.SaveString(this.SipServer2, newConfig, 396, 48);
+            PacketUtils.setUInt16(newConfig, 444, this.nSipServerPort2);
 
-            ElbeVik.SaveString(this.sSipOpenDoor, newConfig, 446, 4);
+            PacketUtils.SaveString(this.sSipOpenDoor, newConfig, 446, 4);
             newConfig[450] = (byte)nSipTimeout;
 
             newConfig[499] = (byte)nSipKeepAlivePeriod;
             newConfig[500] = (byte)nSipRegisterRetryTimeout;
             
-            ElbeVik.SaveString(this.sSipAuthenticationName, newConfig, 451, 16);
+            PacketUtils.SaveString(this.sSipAuthenticationName, newConfig, 451, 16);
             
             // 576 is the first length that includes the overflow areas at 467, 512 and 544. The
             // authentication-name overflow at 576 to 607 and the STUN block follow.
@@ -667,13 +667,13 @@ namespace ObleDor
 
             // SaveRestOfString writes whatever lies past the first 16 characters into the overflow
             // area. A 20-character extension puts characters 17 to 20 at 512.
-            ElbeVik.SaveRestOfString(this.sSipAuthenticationName, 16, newConfig, 576, 32);
-            ElbeVik.SaveRestOfString(this.sSipExtension, 16, newConfig, 512, 32);
-            ElbeVik.SaveRestOfString(this.sSipPassword, 16, newConfig, 544, 32);
-            ElbeVik.SaveRestOfString(this.sSipOutdialExtension, 16, newConfig, 467, 32);
+            PacketUtils.SaveRestOfString(this.sSipAuthenticationName, 16, newConfig, 576, 32);
+            PacketUtils.SaveRestOfString(this.sSipExtension, 16, newConfig, 512, 32);
+            PacketUtils.SaveRestOfString(this.sSipPassword, 16, newConfig, 544, 32);
+            PacketUtils.SaveRestOfString(this.sSipOutdialExtension, 16, newConfig, 467, 32);
 
-            ElbeVik.SaveString(this.sSipStunServer, newConfig, 608, 48);
-            ElbeVik.setUInt16(newConfig, 656, nSipStunServerPort);
+            PacketUtils.SaveString(this.sSipStunServer, newConfig, 608, 48);
+            PacketUtils.setUInt16(newConfig, 656, nSipStunServerPort);
 
             if (newConfig.Length < 760)
                 return newConfig;
@@ -681,7 +681,7 @@ namespace ObleDor
             // Only the declared zone count and the options at 761 are written here. The zone count
             // at 663 and the MZC version at 763 keep their original bytes.
             newConfig[760] = (byte)nMzcZonesSpecified;
-            ElbeVik.setUInt16(newConfig, 761, nDeviceMZCOptions);
+            PacketUtils.setUInt16(newConfig, 761, nDeviceMZCOptions);
 
             for (i = 0; i < 8; i++)
             {
@@ -905,7 +905,7 @@ namespace ObleDor
             if (packet.Length < 10)
                 throw new Exception(string.Format("IP7DeviceInterface: isValidWifiPacket: Invalid packet received of {0} bytes, must be larger than {1} bytes to determine validity", packet.Length, 10));
 
-            uint nRetPacketType = ElbeVik.getUInt32(packet, 6);
+            uint nRetPacketType = PacketUtils.getUInt32(packet, 6);
 
             if (nRetPacketType == 0)
                 return (packet.Length == 522);
@@ -2795,7 +2795,7 @@ namespace ObleDor
         /// <summary>
         /// The setter has no read-only check, and the value is stored without copying.
         /// </summary>
-        public GalneTo AudioProfile
+        public IP7AudioProfile AudioProfile
         {
             get
             {

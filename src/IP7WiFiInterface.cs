@@ -53,37 +53,37 @@ namespace ObleDor
             System.Buffer.BlockCopy(config, 0, byConfig, 0, config.Length);
 
             APMac = new MacAddress(config, 12);
-            nFlags = ElbeVik.getUInt32(config, 18);
-            sSSID = ElbeVik.ArrayToString(config, 22, 64);
-            sPhrase = ElbeVik.ArrayToString(config, 86, 64);
-            sUserName = ElbeVik.ArrayToString(config, 150, 64);
-            sPassword = ElbeVik.ArrayToString(config, 214, 64);
+            nFlags = PacketUtils.getUInt32(config, 18);
+            sSSID = PacketUtils.ArrayToString(config, 22, 64);
+            sPhrase = PacketUtils.ArrayToString(config, 86, 64);
+            sUserName = PacketUtils.ArrayToString(config, 150, 64);
+            sPassword = PacketUtils.ArrayToString(config, 214, 64);
             // Each address is read as a 32-bit value at a fixed offset; the offsets step by 4, so
             // 278, 282, 286 and 290 are the wireless address, subnet, gateway and DNS.
-            IPAddress conv = new IPAddress(ElbeVik.getUInt32(config, 278));
+            IPAddress conv = new IPAddress(PacketUtils.getUInt32(config, 278));
             sWifiAddress = conv.ToString();
-            conv = new IPAddress(ElbeVik.getUInt32(config, 282));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 282));
             sWifiSubnet = conv.ToString();
-            conv = new IPAddress(ElbeVik.getUInt32(config, 286));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 286));
             sWifiGateway = conv.ToString();
-            conv = new IPAddress(ElbeVik.getUInt32(config, 290));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 290));
             sWifiDns = conv.ToString();
             nEncryption = config[294];
             nChannel = config[295];
             nStrength = config[296];
             nStatus = config[297];
-            conv = new IPAddress(ElbeVik.getUInt32(config, 298));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 298));
             sEthAddress = conv.ToString();
-            conv = new IPAddress(ElbeVik.getUInt32(config, 302));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 302));
             sEthSubnet = conv.ToString();
-            conv = new IPAddress(ElbeVik.getUInt32(config, 306));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 306));
             sEthGateway = conv.ToString();
-            conv = new IPAddress(ElbeVik.getUInt32(config, 310));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 310));
             sEthDns = conv.ToString();
             // From here to the end of the message is not specified in the DSPIP.h message file
-            conv = new IPAddress(ElbeVik.getUInt32(config, 314));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 314));
             sEthDhcpStartAddress = conv.ToString();
-            nEthDhcpAddressCount = ElbeVik.getUInt32(config, 318);
+            nEthDhcpAddressCount = PacketUtils.getUInt32(config, 318);
             sImageVersion = String.Format("{0}.{1}.{2}.{3}", config[322],
                                                     config[323],
                                                     config[324],
@@ -92,7 +92,7 @@ namespace ObleDor
                                                     config[327],
                                                     config[328],
                                                     config[329]);
-            conv = new IPAddress(ElbeVik.getUInt32(config, 330));
+            conv = new IPAddress(PacketUtils.getUInt32(config, 330));
             sSupportCentralAddress = conv.ToString();
         }
 

@@ -16,7 +16,7 @@ namespace ObleDor
         public Info(Control control)
         {
             this.control = control;
-            events = new List<PelsaTra>();
+            events = new List<DAEventArgs>();
             devices = new List<DeviceInterface>();
             // Builds the adapter list while the constructor is still running. Adapter receives
             // this Info object before boardNames has been assigned.
@@ -35,7 +35,7 @@ namespace ObleDor
         internal void OutputDebug(string theFormat, params object[] args)
         {
             string sPrintStr = String.Format(theFormat, args);
-            PelsaTra printArgs = new PelsaTra();
+            DAEventArgs printArgs = new DAEventArgs();
             printArgs.PrintString = sPrintStr;
             control.OnEventPrintf(printArgs);
         }
@@ -70,7 +70,7 @@ namespace ObleDor
 
 
         // Outgoing event queue, placed on by the devices and the MessageIncoming.
-        internal List<PelsaTra> events;
+        internal List<DAEventArgs> events;
         // the synchronization objects
         internal object oLockEvents = new object();
         internal object oLockDevices = new object();
@@ -90,7 +90,7 @@ namespace ObleDor
         /// </summary>
         /// <param name="theEvent">Event in question, on of Globals in Globals.cs</param>
         /// <returns>true: there is an event handler installed, can create the event. false: no handler installed - will not process the event</returns>
-        internal bool isEventHandled(ElriTo theEvent)
+        internal bool isEventHandled(DAEvent theEvent)
         {
             // Device events report whether a device handler is attached, general events report
             // whether a general handler is attached, and any event not listed reports false.
@@ -98,31 +98,31 @@ namespace ObleDor
             {
 
                 // These events are device specific, control.isDeviceHandlerAvailable defines if the receiver is there
-                case ElriTo.EVENT_NEW_CONNECTION:
-                case ElriTo.EVENT_INTERCOM_DONE_TALKING:
-                case ElriTo.EVENT_RECV_DATA:
-                case ElriTo.EVENT_SENT_MIC_DATA:
-                case ElriTo.EVENT_DEVICE_HEALTH_INFO:
-                case ElriTo.EVENT_INTERCOM_KEYPRESS:
-                case ElriTo.EVENT_RECONNECT:
-                case ElriTo.EVENT_INTERCOM_TALKING:
-                case ElriTo.EVENT_DISCONNECT:
-                case ElriTo.EVENT_INTERCOM_STATUS:
-                case ElriTo.EVENT_AUDIO_DONE:
-                case ElriTo.EVENT_IMIN:
-                case ElriTo.EVENT_SETC:
-                case ElriTo.EVENT_IMIA:
-                case ElriTo.EVENT_WIFI_INFORMATION:
+                case DAEvent.EVENT_NEW_CONNECTION:
+                case DAEvent.EVENT_INTERCOM_DONE_TALKING:
+                case DAEvent.EVENT_RECV_DATA:
+                case DAEvent.EVENT_SENT_MIC_DATA:
+                case DAEvent.EVENT_DEVICE_HEALTH_INFO:
+                case DAEvent.EVENT_INTERCOM_KEYPRESS:
+                case DAEvent.EVENT_RECONNECT:
+                case DAEvent.EVENT_INTERCOM_TALKING:
+                case DAEvent.EVENT_DISCONNECT:
+                case DAEvent.EVENT_INTERCOM_STATUS:
+                case DAEvent.EVENT_AUDIO_DONE:
+                case DAEvent.EVENT_IMIN:
+                case DAEvent.EVENT_SETC:
+                case DAEvent.EVENT_IMIA:
+                case DAEvent.EVENT_WIFI_INFORMATION:
                     return control.isDeviceHandlerAvailable;
 
                 // These events are the general class, it's own handler is used.
-                case ElriTo.EVENT_PRINT_STRING:
-                case ElriTo.EVENT_STOP:
-                case ElriTo.EVENT_CONSOLE_CONNECTION:
-                case ElriTo.EVENT_CONSOLE_SERVER_LICENSE:
-                case ElriTo.EVENT_RTP_STATUS:
-                case ElriTo.EVENT_CONSOLE_READY:
-                case ElriTo.EVENT_CONSOLE_VIDEO_SOURCE:
+                case DAEvent.EVENT_PRINT_STRING:
+                case DAEvent.EVENT_STOP:
+                case DAEvent.EVENT_CONSOLE_CONNECTION:
+                case DAEvent.EVENT_CONSOLE_SERVER_LICENSE:
+                case DAEvent.EVENT_RTP_STATUS:
+                case DAEvent.EVENT_CONSOLE_READY:
+                case DAEvent.EVENT_CONSOLE_VIDEO_SOURCE:
                     return control.isGeneralHandlerAvailable;
                 default:
                     break;

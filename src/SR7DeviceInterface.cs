@@ -22,7 +22,7 @@ namespace ObleDor
         // MUST find out if device is READONLY, so we only SAVE when edits are made
         internal bool bReadOnly = true;
         public bool isReadOnly { get { return bReadOnly; } }
-        private GalneTo audioProfile;
+        private IP7AudioProfile audioProfile;
 
         /**
          * Save copy of complete entire configuration record so we can build the next one to SAVE
@@ -171,7 +171,7 @@ namespace ObleDor
             // The audio profile is optional; copy it only when the source has one.
             if (device.audioProfile != null)
             {
-                this.audioProfile = new GalneTo(device.audioProfile);
+                this.audioProfile = new IP7AudioProfile(device.audioProfile);
             }
         }
 
@@ -183,7 +183,7 @@ namespace ObleDor
 
         public void updateAudioProfile(byte[] packet)
         {
-            audioProfile = new GalneTo(packet);
+            audioProfile = new IP7AudioProfile(packet);
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace ObleDor
             }
 
             // Logs which bytes changed before sending.
-            ElbeVik.displayDifferences(classInfo, byConfig, byNew);
+            PacketUtils.displayDifferences(classInfo, byConfig, byNew);
             /**
              * Send to broadcast and directly to the unit, so it works
              * off subnet and right on subnet.  
@@ -278,28 +278,28 @@ namespace ObleDor
             // field back at the same offset and width.
             nConfigType = config[6];
             mac = new MacAddress(config, 0);
-            address = ElbeVik.getUInt32(config, 7);
+            address = PacketUtils.getUInt32(config, 7);
             ipAddr = new IPAddress(address);
             sIPaddress = ipAddr.ToString();
-            address = ElbeVik.getUInt32(config, 11);
+            address = PacketUtils.getUInt32(config, 11);
             ipAddr = new IPAddress(address);
             sSubnetmask = ipAddr.ToString();
-            address = ElbeVik.getUInt32(config, 15);
+            address = PacketUtils.getUInt32(config, 15);
             ipAddr = new IPAddress(address);
             sGatewayAddress = ipAddr.ToString();
             // Ports are byte-swapped with ntohs here and again when written. SIP ports further
             // down are read and written without a swap.
-            IPport = ElbeVik.ntohs(ElbeVik.getUInt16(config, 19));
+            IPport = PacketUtils.ntohs(PacketUtils.getUInt16(config, 19));
 
-            address = ElbeVik.getUInt32(config, 21);
+            address = PacketUtils.getUInt32(config, 21);
             ipAddr = new IPAddress(address);
             sPeerAddress = ipAddr.ToString();
-            PeerPort = ElbeVik.ntohs(ElbeVik.getUInt16(config, 25));
+            PeerPort = PacketUtils.ntohs(PacketUtils.getUInt16(config, 25));
 
-            address = ElbeVik.getUInt32(config, 27);
+            address = PacketUtils.getUInt32(config, 27);
             ipAddr = new IPAddress(address);
             sDnsAddress1 = ipAddr.ToString();
-            address = ElbeVik.getUInt32(config, 31);
+            address = PacketUtils.getUInt32(config, 31);
             ipAddr = new IPAddress(address);
             sDnsAddress2 = ipAddr.ToString();
 
@@ -319,26 +319,26 @@ namespace ObleDor
             }
             bDHCP = (config[37] == 0 ? false : true);
 
-            sDeviceName = ElbeVik.ArrayToString(config, 38, 48);
-            nIntercomOptions = ElbeVik.getUInt16(config, 86);
+            sDeviceName = PacketUtils.ArrayToString(config, 38, 48);
+            nIntercomOptions = PacketUtils.getUInt16(config, 86);
             nDoorSeconds = config[90];
             nVolume = config[94];
             bDebugMulticast = (config[96] == 0 ? false : true);
-            address = ElbeVik.getUInt32(config, 97);
+            address = PacketUtils.getUInt32(config, 97);
             ipAddr = new IPAddress(address);
 
             sDebugAddress = ipAddr.ToString();
             bIGMPv3 = (config[101] == 0 ? false : true);
             defaultMicrophone = config[102];
 
-            address = ElbeVik.getUInt32(config, 103);
+            address = PacketUtils.getUInt32(config, 103);
             ipAddr = new IPAddress(address);
             sMusicIpAddress = ipAddr.ToString();
-            MusicIpPort = ElbeVik.ntohs(ElbeVik.getUInt16(config, 107));
+            MusicIpPort = PacketUtils.ntohs(PacketUtils.getUInt16(config, 107));
 
             // NIC options sit at 92, between the door seconds at 90 and the volume at 94. They are
             // read out of offset order.
-            nNicOptions = ElbeVik.getUInt16(config, 92);
+            nNicOptions = PacketUtils.getUInt16(config, 92);
 
             // Board type decides isMzcDevice. It is never written by SaveToArray, so it always
             // goes back as the device sent it.
@@ -348,32 +348,32 @@ namespace ObleDor
             // Blind intercom options are 32 bits split across two places: the low 16 bits at 88
             // and the high 16 bits at 153 (see below). For example, 0x02008000 is stored as 0x8000
             // at 88 and 0x0200 at 153.
-            nIntercomOptionsBlind = ElbeVik.getUInt16(config, 88);
+            nIntercomOptionsBlind = PacketUtils.getUInt16(config, 88);
 
-            sUserName = ElbeVik.ArrayToString(config, 119, 16);
-            sWebPassword = ElbeVik.ArrayToString(config, 135, 16);
+            sUserName = PacketUtils.ArrayToString(config, 119, 16);
+            sWebPassword = PacketUtils.ArrayToString(config, 135, 16);
             bBeepOnConnection = (config[151] == 0 ? false : true);
-            nIntercomOptionsBlind |= (((uint)ElbeVik.getUInt16(config, 153)) << 16);
+            nIntercomOptionsBlind |= (((uint)PacketUtils.getUInt16(config, 153)) << 16);
             nRingVolume = config[159];
 
-            nSipOptions = ElbeVik.getUInt16(config, 192);
-            sSipRegistrar = ElbeVik.ArrayToString(config, 194, 48);
-            nSipRegistrarPort = ElbeVik.getUInt16(config, 242);
-            sSipServer = ElbeVik.ArrayToString(config, 244, 48);
-            nSipServerPort = ElbeVik.getUInt16(config, 292);
-            nSipLocalPort = ElbeVik.getUInt16(config, 294);
-            nRtpLocalPort = ElbeVik.getUInt16(config, 296);
+            nSipOptions = PacketUtils.getUInt16(config, 192);
+            sSipRegistrar = PacketUtils.ArrayToString(config, 194, 48);
+            nSipRegistrarPort = PacketUtils.getUInt16(config, 242);
+            sSipServer = PacketUtils.ArrayToString(config, 244, 48);
+            nSipServerPort = PacketUtils.getUInt16(config, 292);
+            nSipLocalPort = PacketUtils.getUInt16(config, 294);
+            nRtpLocalPort = PacketUtils.getUInt16(config, 296);
 
-            sSipExtension = ElbeVik.ArrayToString(config, 298, 48);
-            sSipPassword = ElbeVik.ArrayToString(config, 346, 48);
-            sSipAuthenticationName = ElbeVik.ArrayToString(config, 394, 48);
-            sSipOutdialExtension = ElbeVik.ArrayToString(config, 442, 48);
+            sSipExtension = PacketUtils.ArrayToString(config, 298, 48);
+            sSipPassword = PacketUtils.ArrayToString(config, 346, 48);
+            sSipAuthenticationName = PacketUtils.ArrayToString(config, 394, 48);
+            sSipOutdialExtension = PacketUtils.ArrayToString(config, 442, 48);
 
-            sSipRegistrar2 = ElbeVik.ArrayToString(config, 490, 48);
-            nSipRegistrarPort2 = ElbeVik.getUInt16(config, 538);
-            sSipServer2 = ElbeVik.ArrayToString(config, 540, 48);
-            nSipServerPort2 = ElbeVik.getUInt16(config, 588);
-            sSipOpenDoor = ElbeVik.ArrayToString(config, 590, 4);
+            sSipRegistrar2 = PacketUtils.ArrayToString(config, 490, 48);
+            nSipRegistrarPort2 = PacketUtils.getUInt16(config, 538);
+            sSipServer2 = PacketUtils.ArrayToString(config, 540, 48);
+            nSipServerPort2 = PacketUtils.getUInt16(config, 588);
+            sSipOpenDoor = PacketUtils.ArrayToString(config, 590, 4);
             
             nSipTimeout = config[594];
             nSipRegisterResendMaxTime = config[595];
@@ -397,18 +397,18 @@ namespace ObleDor
                     byMzcZones[i] = new byte[12];
                     System.Buffer.BlockCopy(config, 599 + i * 12, byMzcZones[i], 0, 12);
                 }
-                nDeviceMZCOptions = ElbeVik.getUInt16(config, 696);
-                nMZCVersion = ElbeVik.ntohs(ElbeVik.getUInt16(config, 698));
+                nDeviceMZCOptions = PacketUtils.getUInt16(config, 696);
+                nMZCVersion = PacketUtils.ntohs(PacketUtils.getUInt16(config, 698));
                 nRelaySettings = config[700];
-                nRelayTimeout = ElbeVik.getUInt16(config, 701);
+                nRelayTimeout = PacketUtils.getUInt16(config, 701);
 
 
                 // The RTSP fields are read as 16 bits into uint fields and written back as 16
                 // bits, so values above 65535 lose their upper bits on save.
-                nRtspType = ElbeVik.getUInt16(config, 900);
-                nRtspPort = ElbeVik.getUInt16(config, 902);
-                sNtpAddress = ElbeVik.ArrayToString(config, 904, 48);
-                nWsdInstanceNumber = ElbeVik.getUInt32(config, 952);
+                nRtspType = PacketUtils.getUInt16(config, 900);
+                nRtspPort = PacketUtils.getUInt16(config, 902);
+                sNtpAddress = PacketUtils.ArrayToString(config, 904, 48);
+                nWsdInstanceNumber = PacketUtils.getUInt32(config, 952);
             }
 
         }
@@ -442,10 +442,10 @@ namespace ObleDor
             System.Buffer.BlockCopy(
                 IPAddress.Parse(sGatewayAddress).GetAddressBytes(), 0,
                 udp, 15, 4 );
-            ElbeVik.setUInt16( udp, 19, ElbeVik.ntohs(IPport) );
+            PacketUtils.setUInt16( udp, 19, PacketUtils.ntohs(IPport) );
             System.Buffer.BlockCopy(IPAddress.Parse(sPeerAddress).GetAddressBytes(), 0,
                 udp, 21, 4);
-            ElbeVik.setUInt16(udp, 25, ElbeVik.ntohs(PeerPort));
+            PacketUtils.setUInt16(udp, 25, PacketUtils.ntohs(PeerPort));
 
             System.Buffer.BlockCopy(IPAddress.Parse(sDnsAddress1).GetAddressBytes(), 0,
                 udp, 27, 4);
@@ -456,17 +456,17 @@ namespace ObleDor
 
             // Strings are written into fixed-width slots: 48 bytes for names and SIP fields, 16
             // for web credentials and 4 for the open-door code.
-            ElbeVik.SaveString(sDeviceName, udp, 38, 48);
+            PacketUtils.SaveString(sDeviceName, udp, 38, 48);
 
-            ElbeVik.setUInt16(udp, 86, nIntercomOptions);
+            PacketUtils.setUInt16(udp, 86, nIntercomOptions);
 
             // Low half of the blind options. The high half goes to 153 below; both halves are
             // needed to round-trip the 32-bit value.
-            ElbeVik.setUInt16(udp, 88, (ushort) (nIntercomOptionsBlind & 0xFFFF ));
+            PacketUtils.setUInt16(udp, 88, (ushort) (nIntercomOptionsBlind & 0xFFFF ));
             // Byte-wide slots keep only the low 8 bits of wider fields. For example, a Volume of
             // 300 is stored as 44.
             udp[90] = (byte)nDoorSeconds;
-            ElbeVik.setUInt16(udp, 92, (ushort)nNicOptions);
+            PacketUtils.setUInt16(udp, 92, (ushort)nNicOptions);
             udp[94] = (byte) nVolume;
 
             udp[96] = ( bDebugMulticast == true ? (byte) 1 : (byte) 0);
@@ -480,44 +480,44 @@ namespace ObleDor
 
             System.Buffer.BlockCopy(IPAddress.Parse(sMusicIpAddress).GetAddressBytes(), 0,
                 udp, 103, 4);
-            ElbeVik.setUInt16(udp, 107, ElbeVik.ntohs(MusicIpPort));
+            PacketUtils.setUInt16(udp, 107, PacketUtils.ntohs(MusicIpPort));
 
             udp[110] = (byte) nAgcMicLevel;
 
-            ElbeVik.SaveString(sUserName, udp, 119, 16);
-            ElbeVik.SaveString(sWebPassword, udp, 135, 16);
+            PacketUtils.SaveString(sUserName, udp, 119, 16);
+            PacketUtils.SaveString(sWebPassword, udp, 135, 16);
 
             udp[151] = (bBeepOnConnection == true ? (byte) 1 : (byte) 0);
 
-            ElbeVik.setUInt16(udp, 153, (ushort) ( nIntercomOptionsBlind >> 16));
+            PacketUtils.setUInt16(udp, 153, (ushort) ( nIntercomOptionsBlind >> 16));
             udp[159] = (byte)nRingVolume;
 
-            ElbeVik.setUInt16(udp, 192, nSipOptions);
-            ElbeVik.SaveString(sSipRegistrar, udp, 194, 48);
-            ElbeVik.setUInt16(udp, 242, nSipRegistrarPort);
-            ElbeVik.SaveString(sSipServer, udp, 244, 48);
+            PacketUtils.setUInt16(udp, 192, nSipOptions);
+            PacketUtils.SaveString(sSipRegistrar, udp, 194, 48);
+            PacketUtils.setUInt16(udp, 242, nSipRegistrarPort);
+            PacketUtils.SaveString(sSipServer, udp, 244, 48);
 
-            ElbeVik.setUInt16(udp, 292, nSipServerPort);
-            ElbeVik.setUInt16(udp, 294, nSipLocalPort);
-            ElbeVik.setUInt16(udp, 296, nRtpLocalPort);
+            PacketUtils.setUInt16(udp, 292, nSipServerPort);
+            PacketUtils.setUInt16(udp, 294, nSipLocalPort);
+            PacketUtils.setUInt16(udp, 296, nRtpLocalPort);
 
-            ElbeVik.SaveString(sSipExtension, udp, 298, 48);
-            ElbeVik.SaveString(sSipPassword, udp, 346, 48);
-            ElbeVik.SaveString(sSipAuthenticationName, udp, 394, 48);
-            ElbeVik.SaveString(sSipOutdialExtension, udp, 442, 48);
+            PacketUtils.SaveString(sSipExtension, udp, 298, 48);
+            PacketUtils.SaveString(sSipPassword, udp, 346, 48);
+            PacketUtils.SaveString(sSipAuthenticationName, udp, 394, 48);
+            PacketUtils.SaveString(sSipOutdialExtension, udp, 442, 48);
 
-            ElbeVik.SaveString(sSipRegistrar2, udp, 490, 48);
-            ElbeVik.setUInt16(udp, 538, nSipRegistrarPort2);
-            ElbeVik.SaveString(sSipServer2, udp, 540, 48);
-            ElbeVik.setUInt16(udp, 588, nSipServerPort2);
-            ElbeVik.SaveString(sSipOpenDoor, udp, 590, 4);
+            PacketUtils.SaveString(sSipRegistrar2, udp, 490, 48);
+            PacketUtils.setUInt16(udp, 538, nSipRegistrarPort2);
+            PacketUtils.SaveString(sSipServer2, udp, 540, 48);
+            PacketUtils.setUInt16(udp, 588, nSipServerPort2);
+            PacketUtils.SaveString(sSipOpenDoor, udp, 590, 4);
 
             udp[594] = (byte) nSipTimeout;
             udp[595] = (byte) nSipRegisterResendMaxTime;
             udp[596] = (byte) nSipKeepAlivePeriod;
             udp[597] = (byte) nSipRegisterRetryTimeout;
 
-            ElbeVik.setUInt16(udp, 696, nDeviceMZCOptions);
+            PacketUtils.setUInt16(udp, 696, nDeviceMZCOptions);
             udp[695] = (byte) nMzcZonesSpecified;
 
             // Needs byMzcZones to hold eight 12-byte arrays. Each one is copied into its slot in
@@ -528,11 +528,11 @@ namespace ObleDor
                     599 + i * 12, 12);
             }
             udp[700] = (byte) nRelaySettings;
-            ElbeVik.setUInt16(udp, 701, (ushort) nRelayTimeout);
-            ElbeVik.setUInt16(udp, 900, (ushort)nRtspType);
-            ElbeVik.setUInt16(udp, 902, (ushort)nRtspPort);
-            ElbeVik.SaveString(sNtpAddress, udp, 904, 48);
-            ElbeVik.setUInt32(udp, 952, nWsdInstanceNumber);
+            PacketUtils.setUInt16(udp, 701, (ushort) nRelayTimeout);
+            PacketUtils.setUInt16(udp, 900, (ushort)nRtspType);
+            PacketUtils.setUInt16(udp, 902, (ushort)nRtspPort);
+            PacketUtils.SaveString(sNtpAddress, udp, 904, 48);
+            PacketUtils.setUInt32(udp, 952, nWsdInstanceNumber);
 
             return udp;
         }
@@ -1647,7 +1647,7 @@ namespace ObleDor
         /// </summary>
         public bool isICC3 { get { return (nNicOptions & NIC_OPTIONS_ICC3) != 0; } }
 
-        public GalneTo AudioProfile { get { return audioProfile; }
+        public IP7AudioProfile AudioProfile { get { return audioProfile; }
             set { audioProfile = value;
             }
         }

@@ -31,7 +31,7 @@ namespace ObleDor
 		/// clears this flag.
 		/// </summary>
 		internal bool bReadOnly = true;
-		GalneTo audioProfile;
+		IP7AudioProfile audioProfile;
 
 		/// <summary>
 		/// Raw bytes as received. SaveToArray starts from a copy of this, so any byte not repacked
@@ -154,7 +154,7 @@ namespace ObleDor
             {
                 // The audio profile is given its own instance, so clearing its read-only flag in
                 // MakeCopy does not touch the source's profile.
-                this.audioProfile = new GalneTo(device.audioProfile);
+                this.audioProfile = new IP7AudioProfile(device.audioProfile);
             }
             // Each instance fills its own combo-box lists, so this runs exactly once per
             // constructor.
@@ -180,7 +180,7 @@ namespace ObleDor
         /// </summary>
         public void updateAudioProfile(byte[] packet)
         {
-            audioProfile = new GalneTo(packet);
+            audioProfile = new IP7AudioProfile(packet);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace ObleDor
             else
             {
                 // display the changes made for debug logging
-                ElbeVik.displayDifferences(classInfo, this.byConfig, saveConfig);
+                PacketUtils.displayDifferences(classInfo, this.byConfig, saveConfig);
             }
 
             byte[] packet;
@@ -283,25 +283,25 @@ namespace ObleDor
 
             // The MAC comes from the first bytes of the packet. Offset 6 holds the config type.
             mac = new MacAddress(config, 0);
-            address = ElbeVik.getUInt32(config, 7);
+            address = PacketUtils.getUInt32(config, 7);
             // Each IP address is four raw bytes read as a uint and handed to IPAddress.
             // SaveToArray writes them back with GetAddressBytes at the same offsets.
             ipAddr = new System.Net.IPAddress(address);
             sIPaddress = ipAddr.ToString();
-            address = ElbeVik.getUInt32(config, 11);
+            address = PacketUtils.getUInt32(config, 11);
             ipAddr = new System.Net.IPAddress(address);
             sSubnetmask = ipAddr.ToString();
-            address = ElbeVik.getUInt32(config, 15);
+            address = PacketUtils.getUInt32(config, 15);
             ipAddr = new System.Net.IPAddress(address);
             sGatewayAddress = ipAddr.ToString();
 
             // this is the port the SW7 is listening on to phone about incoming communications on
-            IPport = ElbeVik.ntohs(ElbeVik.getUInt16(config, 19));
+            IPport = PacketUtils.ntohs(PacketUtils.getUInt16(config, 19));
 
-            address = ElbeVik.getUInt32(config, 21);
+            address = PacketUtils.getUInt32(config, 21);
             ipAddr = new System.Net.IPAddress(address);
             sPeerAddress = ipAddr.ToString();
-            PeerPort = ElbeVik.ntohs(ElbeVik.getUInt16(config, 25));
+            PeerPort = PacketUtils.ntohs(PacketUtils.getUInt16(config, 25));
             
             // combine major[35] minor[36] common[91] patch[95] into one version number
             dwDeviceVersion = (uint)(config[35] << 24) + (uint)(config[36] << 16);
@@ -318,83 +318,83 @@ namespace ObleDor
 
             bDHCP = (config[37] != 0);
 
-            sDeviceName = ElbeVik.ArrayToString(config, 38, 48);
-            nIntercomOptions = ElbeVik.getUInt16(config, 86);
+            sDeviceName = PacketUtils.ArrayToString(config, 38, 48);
+            nIntercomOptions = PacketUtils.getUInt16(config, 86);
             nDoorSeconds = (ushort)config[90];
 
-            address = ElbeVik.getUInt32(config, 27);
+            address = PacketUtils.getUInt32(config, 27);
             ipAddr = new System.Net.IPAddress(address);
             sDnsAddress1 = ipAddr.ToString();
             
-            address = ElbeVik.getUInt32(config, 31);
+            address = PacketUtils.getUInt32(config, 31);
             ipAddr = new System.Net.IPAddress(address);
             sDnsAddress2 = ipAddr.ToString();
 
             nVolume = (uint)config[94];
             bDebugMulticast = (config[96] != 0);
 
-            address = ElbeVik.getUInt32(config, 97);
+            address = PacketUtils.getUInt32(config, 97);
             ipAddr = new System.Net.IPAddress(address);
             sDebugAddress = ipAddr.ToString();
 
             bIGMPv3 = (config[101] != 0);
             defaultMicrophone = (uint)config[102];
 
-            address = ElbeVik.getUInt32(config, 103);
+            address = PacketUtils.getUInt32(config, 103);
             ipAddr = new System.Net.IPAddress(address);
             sMusicIpAddress = ipAddr.ToString();
-            MusicIpPort = ElbeVik.ntohs(ElbeVik.getUInt16(config, 107));
+            MusicIpPort = PacketUtils.ntohs(PacketUtils.getUInt16(config, 107));
 
             // Only 16 bits are stored for the NIC options, even though the field is a uint.
-            nNicOptions = ElbeVik.getUInt16(config, 92);
+            nNicOptions = PacketUtils.getUInt16(config, 92);
             nBoardType = (uint)config[109];
             nAgcMicLevel = (uint)config[110];
             // The 32-bit blind options are split across the packet: the low 16 bits are at offset
             // 88 and the high 16 bits at offset 153. Example: 0x02000200 reads as 0x0200 at 88 and
             // 0x0200 at 153. SaveToArray splits them the same way.
-            nIntercomOptionsBlind = ElbeVik.getUInt16(config, 88);
-            nFixedRtpPort = ElbeVik.getUInt16(config, 156);
+            nIntercomOptionsBlind = PacketUtils.getUInt16(config, 88);
+            nFixedRtpPort = PacketUtils.getUInt16(config, 156);
             
-            sUserName = ElbeVik.ArrayToString(config, 119, 16);
-            sWebPassword = ElbeVik.ArrayToString(config, 135, 16);
+            sUserName = PacketUtils.ArrayToString(config, 119, 16);
+            sWebPassword = PacketUtils.ArrayToString(config, 135, 16);
             bBeepOnConnection = (config[151] != 0);
-            nIntercomOptionsBlind |= (uint)ElbeVik.getUInt16(config, 153) << 16;
+            nIntercomOptionsBlind |= (uint)PacketUtils.getUInt16(config, 153) << 16;
             BGMusicRate = (uint)config[158];
             nRingVolume = (uint)config[159];
             // 64-bit mask of values written by the CFG file. It is read-only here and copied back
             // unchanged.
-            nWroteBits = ElbeVik.getUInt64(config, 160);
-            sSecurityPassword = ElbeVik.ArrayToString(config, 168, 16);
+            nWroteBits = PacketUtils.getUInt64(config, 160);
+            sSecurityPassword = PacketUtils.ArrayToString(config, 168, 16);
 
-            nSipOptions = ElbeVik.getUInt16(config, 192);
-            sSipRegistrar = ElbeVik.ArrayToString(config, 194, 48);
-            nSipRegistrarPort = ElbeVik.getUInt16(config, 242);
-            sSipServer = ElbeVik.ArrayToString(config, 244, 48);
-            nSipServerPort = ElbeVik.getUInt16(config, 292);
-            nSipLocalPort = ElbeVik.getUInt16(config, 294);
-            nRtpLocalPort = ElbeVik.getUInt16(config, 296);
-            sSipExtension = ElbeVik.ArrayToString(config, 298, 48);
-            sSipPassword = ElbeVik.ArrayToString(config, 346, 48);
-            sSipAuthenticationName = ElbeVik.ArrayToString(config, 394, 48);
-            sSipOutdialExtension = ElbeVik.ArrayToString(config, 442, 48);
-            sSipRegistrar2 = ElbeVik.ArrayToString(config, 490, 48);
-            nSipRegistrarPort2 = ElbeVik.getUInt16(config, 538);
-            sSipServer2 = ElbeVik.ArrayToString(config, 540, 48);
-            nSipServerPort2 = ElbeVik.getUInt16(config, 588);
-            sSipOpenDoor = ElbeVik.ArrayToString(config, 590, 4);
+            nSipOptions = PacketUtils.getUInt16(config, 192);
+            sSipRegistrar = PacketUtils.ArrayToString(config, 194, 48);
+            nSipRegistrarPort = PacketUtils.getUInt16(config, 242);
+            sSipServer = PacketUtils.ArrayToString(config, 244, 48);
+            nSipServerPort = PacketUtils.getUInt16(config, 292);
+            nSipLocalPort = PacketUtils.getUInt16(config, 294);
+            nRtpLocalPort = PacketUtils.getUInt16(config, 296);
+            sSipExtension = PacketUtils.ArrayToString(config, 298, 48);
+            sSipPassword = PacketUtils.ArrayToString(config, 346, 48);
+            sSipAuthenticationName = PacketUtils.ArrayToString(config, 394, 48);
+            sSipOutdialExtension = PacketUtils.ArrayToString(config, 442, 48);
+            sSipRegistrar2 = PacketUtils.ArrayToString(config, 490, 48);
+            nSipRegistrarPort2 = PacketUtils.getUInt16(config, 538);
+            sSipServer2 = PacketUtils.ArrayToString(config, 540, 48);
+            nSipServerPort2 = PacketUtils.getUInt16(config, 588);
+            sSipOpenDoor = PacketUtils.ArrayToString(config, 590, 4);
             nSipTimeout = (uint)config[594];
             nSipRegisterResendMaxTime = (uint)config[595];
             nSipKeepAlivePeriod = (uint)config[596];
             nSipRegisterRetryTimeout = (uint)config[597];
-            nIntercomOptionsBlind2 = ElbeVik.getUInt16(config, 598);
+            nIntercomOptionsBlind2 = PacketUtils.getUInt16(config, 598);
 
-            sInformaCastDomain = ElbeVik.ArrayToString(config, 600, 64);
+            sInformaCastDomain = PacketUtils.ArrayToString(config, 600, 64);
 
             // MZC Zones
-            nDeviceMZCOptions = ElbeVik.getUInt16(config, 762);
+            nDeviceMZCOptions = PacketUtils.getUInt16(config, 762);
             // The MZC version is byte-swapped like the ports. MzcVersion prints the high byte,
             // then the low byte, so 0x0103 shows as "1:3".
-            nMZCVersion = ElbeVik.ntohs(ElbeVik.getUInt16(config, 764));
+            nMZCVersion = PacketUtils.ntohs(PacketUtils.getUInt16(config, 764));
             // The zone count sits at offset 664, directly before the eight zone groups. It is
             // never written back.
             nMzcZoneCount = (uint)config[664];
@@ -435,10 +435,10 @@ namespace ObleDor
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sIPaddress).GetAddressBytes(), 0, byConfig, 7, 4);
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sSubnetmask).GetAddressBytes(), 0, byConfig, 11, 4);
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sGatewayAddress).GetAddressBytes(), 0, byConfig, 15, 4);
-            ElbeVik.setUInt16(byConfig, 19, ElbeVik.ntohs(IPport));
+            PacketUtils.setUInt16(byConfig, 19, PacketUtils.ntohs(IPport));
 
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sPeerAddress).GetAddressBytes(), 0, byConfig, 21, 4);
-            ElbeVik.setUInt16(byConfig, 25, ElbeVik.ntohs(PeerPort));
+            PacketUtils.setUInt16(byConfig, 25, PacketUtils.ntohs(PeerPort));
             
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sDnsAddress1).GetAddressBytes(), 0, byConfig, 27, 4);
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sDnsAddress2).GetAddressBytes(), 0, byConfig, 31, 4);
@@ -448,14 +448,14 @@ namespace ObleDor
             byConfig[37] = bDHCP ? (byte)1 : (byte)0;
             // Strings go into fixed-width slots matching the read widths. A value longer than the
             // slot cannot fit, so SaveString's handling decides what is stored.
-            ElbeVik.SaveString(sDeviceName, byConfig, 38, 48);
-            ElbeVik.setUInt16(byConfig, 86, nIntercomOptions);
+            PacketUtils.SaveString(sDeviceName, byConfig, 38, 48);
+            PacketUtils.setUInt16(byConfig, 86, nIntercomOptions);
             // Only the low half of the blind options goes here. The high half is written at offset
             // 153 below.
-            ElbeVik.setUInt16(byConfig, 88, (ushort)(nIntercomOptionsBlind & 0x0000ffff));
+            PacketUtils.setUInt16(byConfig, 88, (ushort)(nIntercomOptionsBlind & 0x0000ffff));
             byConfig[90] = (byte)nDoorSeconds;
             // Bits above 16 in NicOptions are dropped here.
-            ElbeVik.setUInt16(byConfig, 92, (ushort)nNicOptions);
+            PacketUtils.setUInt16(byConfig, 92, (ushort)nNicOptions);
             // Single-byte fields keep only the low 8 bits. For example, a Volume of 300 is stored
             // as 44.
             byConfig[94] = (byte)nVolume;
@@ -466,49 +466,49 @@ namespace ObleDor
 
             byConfig[102] = (byte)defaultMicrophone;
             System.Buffer.BlockCopy(System.Net.IPAddress.Parse(sMusicIpAddress).GetAddressBytes(), 0, byConfig, 103, 4);
-            ElbeVik.setUInt16(byConfig, 107, ElbeVik.ntohs(MusicIpPort));
+            PacketUtils.setUInt16(byConfig, 107, PacketUtils.ntohs(MusicIpPort));
             // Offset 109 (board type) is not written, so the board type always round-trips
             // unchanged.
             byConfig[110] = (byte)nAgcMicLevel;
-            ElbeVik.setUInt16(byConfig, 156, (ushort)nFixedRtpPort);
-            ElbeVik.SaveString(sUserName, byConfig, 119, 16);
-            ElbeVik.SaveString(sWebPassword, byConfig, 135, 16);
+            PacketUtils.setUInt16(byConfig, 156, (ushort)nFixedRtpPort);
+            PacketUtils.SaveString(sUserName, byConfig, 119, 16);
+            PacketUtils.SaveString(sWebPassword, byConfig, 135, 16);
 
             byConfig[151] = bBeepOnConnection ? (byte)1 : (byte)0;
             // The high 16 bits of the blind options. Example: 0x02000200 >> 16 writes 0x0200.
-            ElbeVik.setUInt16(byConfig, 153, (ushort)(nIntercomOptionsBlind >> 16));
+            PacketUtils.setUInt16(byConfig, 153, (ushort)(nIntercomOptionsBlind >> 16));
 
             byConfig[158] = (byte)BGMusicRate;
             byConfig[159] = (byte)nRingVolume;
 
-            ElbeVik.SaveString(sSecurityPassword, byConfig, 168, 16);
+            PacketUtils.SaveString(sSecurityPassword, byConfig, 168, 16);
 
             // sip settings
-            ElbeVik.setUInt16(byConfig, 192, nSipOptions);
-            ElbeVik.SaveString(sSipRegistrar, byConfig, 194, 48);
-            ElbeVik.setUInt16(byConfig, 242, nSipRegistrarPort);
-            ElbeVik.SaveString(sSipServer, byConfig, 244, 48);
-            ElbeVik.setUInt16(byConfig, 292, nSipServerPort);
-            ElbeVik.setUInt16(byConfig, 294, nSipLocalPort);
-            ElbeVik.setUInt16(byConfig, 296, nRtpLocalPort);
-            ElbeVik.SaveString(sSipExtension, byConfig, 298, 48);
-            ElbeVik.SaveString(sSipPassword, byConfig, 346, 48);
-            ElbeVik.SaveString(sSipAuthenticationName, byConfig, 394, 48);
-            ElbeVik.SaveString(sSipOutdialExtension, byConfig, 442, 48);
-            ElbeVik.SaveString(sSipRegistrar2, byConfig, 490, 48);
-            ElbeVik.setUInt16(byConfig, 538, nSipRegistrarPort2);
-            ElbeVik.SaveString(sSipServer2, byConfig, 540, 48);
-            ElbeVik.setUInt16(byConfig, 588, nSipServerPort2);
-            ElbeVik.SaveString(sSipOpenDoor, byConfig, 590, 4);
+            PacketUtils.setUInt16(byConfig, 192, nSipOptions);
+            PacketUtils.SaveString(sSipRegistrar, byConfig, 194, 48);
+            PacketUtils.setUInt16(byConfig, 242, nSipRegistrarPort);
+            PacketUtils.SaveString(sSipServer, byConfig, 244, 48);
+            PacketUtils.setUInt16(byConfig, 292, nSipServerPort);
+            PacketUtils.setUInt16(byConfig, 294, nSipLocalPort);
+            PacketUtils.setUInt16(byConfig, 296, nRtpLocalPort);
+            PacketUtils.SaveString(sSipExtension, byConfig, 298, 48);
+            PacketUtils.SaveString(sSipPassword, byConfig, 346, 48);
+            PacketUtils.SaveString(sSipAuthenticationName, byConfig, 394, 48);
+            PacketUtils.SaveString(sSipOutdialExtension, byConfig, 442, 48);
+            PacketUtils.SaveString(sSipRegistrar2, byConfig, 490, 48);
+            PacketUtils.setUInt16(byConfig, 538, nSipRegistrarPort2);
+            PacketUtils.SaveString(sSipServer2, byConfig, 540, 48);
+            PacketUtils.setUInt16(byConfig, 588, nSipServerPort2);
+            PacketUtils.SaveString(sSipOpenDoor, byConfig, 590, 4);
             byConfig[594] = (byte)nSipTimeout;
             byConfig[595] = (byte)nSipRegisterResendMaxTime;
             byConfig[596] = (byte)nSipKeepAlivePeriod;
             byConfig[597] = (byte)nSipRegisterRetryTimeout;
-            ElbeVik.setUInt16(byConfig, 598, (ushort)nIntercomOptionsBlind2);
+            PacketUtils.setUInt16(byConfig, 598, (ushort)nIntercomOptionsBlind2);
 
-            ElbeVik.SaveString(sInformaCastDomain, byConfig, 600, 64);
+            PacketUtils.SaveString(sInformaCastDomain, byConfig, 600, 64);
 
-            ElbeVik.setUInt16(byConfig, 762, nDeviceMZCOptions);
+            PacketUtils.setUInt16(byConfig, 762, nDeviceMZCOptions);
 
             byConfig[761] = (byte)nMzcZonesSpecified;
             // Requires byMzcZones to hold eight arrays of at least 12 bytes. Zones end at offset
@@ -2560,7 +2560,7 @@ namespace ObleDor
             }        
         }
 
-        public GalneTo AudioProfile
+        public IP7AudioProfile AudioProfile
         {
             // Replaces the profile with no read-only check.
             set

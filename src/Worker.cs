@@ -71,7 +71,7 @@ namespace ObleDor {
                 // oLockEvents so it cannot race producers on the same list. doEvent runs outside
                 // the lock, so a slow host handler does not block them.
                 if (classInfo.events.Count > 0) {
-                    PelsaTra NewEvent;
+                    DAEventArgs NewEvent;
                     lock (classInfo.oLockEvents) {
                         NewEvent = classInfo.events[0];
                         classInfo.events.RemoveAt(0);
@@ -118,35 +118,35 @@ namespace ObleDor {
         /// <summary>
         /// Routes by kind. Device-related events go to doDeviceHandler and events not tied to a
         /// device go to doGeneralHandler. Any kind not listed here is logged and dropped, so a
-        /// newly added ElriTo value reaches the host only once it is placed in one of these
+        /// newly added DAEvent value reaches the host only once it is placed in one of these
         /// groups.
         /// </summary>
-        internal void doEvent(PelsaTra Event) {
+        internal void doEvent(DAEventArgs Event) {
             switch (Event.Event) {
-            case ElriTo.EVENT_NEW_CONNECTION:
-            case ElriTo.EVENT_RECV_DATA:
-            case ElriTo.EVENT_DEVICE_HEALTH_INFO:
-            case ElriTo.EVENT_AUDIO_DONE:
-            case ElriTo.EVENT_INTERCOM_DONE_TALKING:
-            case ElriTo.EVENT_RECONNECT:
-            case ElriTo.EVENT_INTERCOM_KEYPRESS:
-            case ElriTo.EVENT_INTERCOM_TALKING:
-            case ElriTo.EVENT_DISCONNECT:
-            case ElriTo.EVENT_INTERCOM_STATUS:
-            case ElriTo.EVENT_SENT_MIC_DATA:
-            case ElriTo.EVENT_IMIN:
-            case ElriTo.EVENT_SETC:
-            case ElriTo.EVENT_IMIA:
-            case ElriTo.EVENT_WIFI_INFORMATION:
+            case DAEvent.EVENT_NEW_CONNECTION:
+            case DAEvent.EVENT_RECV_DATA:
+            case DAEvent.EVENT_DEVICE_HEALTH_INFO:
+            case DAEvent.EVENT_AUDIO_DONE:
+            case DAEvent.EVENT_INTERCOM_DONE_TALKING:
+            case DAEvent.EVENT_RECONNECT:
+            case DAEvent.EVENT_INTERCOM_KEYPRESS:
+            case DAEvent.EVENT_INTERCOM_TALKING:
+            case DAEvent.EVENT_DISCONNECT:
+            case DAEvent.EVENT_INTERCOM_STATUS:
+            case DAEvent.EVENT_SENT_MIC_DATA:
+            case DAEvent.EVENT_IMIN:
+            case DAEvent.EVENT_SETC:
+            case DAEvent.EVENT_IMIA:
+            case DAEvent.EVENT_WIFI_INFORMATION:
                 classInfo.control.doDeviceHandler(Event);
                 break;
-            case ElriTo.EVENT_PRINT_STRING:
-            case ElriTo.EVENT_STOP:
-            case ElriTo.EVENT_CONSOLE_CONNECTION:
-            case ElriTo.EVENT_CONSOLE_SERVER_LICENSE:
-            case ElriTo.EVENT_RTP_STATUS:
-            case ElriTo.EVENT_CONSOLE_READY:
-            case ElriTo.EVENT_CONSOLE_VIDEO_SOURCE:
+            case DAEvent.EVENT_PRINT_STRING:
+            case DAEvent.EVENT_STOP:
+            case DAEvent.EVENT_CONSOLE_CONNECTION:
+            case DAEvent.EVENT_CONSOLE_SERVER_LICENSE:
+            case DAEvent.EVENT_RTP_STATUS:
+            case DAEvent.EVENT_CONSOLE_READY:
+            case DAEvent.EVENT_CONSOLE_VIDEO_SOURCE:
                 classInfo.control.doGeneralHandler(Event);
                 break;
             default:
@@ -165,7 +165,7 @@ namespace ObleDor {
             byte[] HeaderBytes;
             byte[] HeaderChars = new byte[4];
             byte[] DataBytes;
-            PelsaTra Event = new PelsaTra();
+            DAEventArgs Event = new DAEventArgs();
 
             // Now Receive and report everything that comes back
             HeaderBytes = Adapter.ReceiveFrom(classInfo.Adapters, ref epSender);
@@ -200,7 +200,7 @@ namespace ObleDor {
                     classInfo.Devices.Add(foundDevice);
                 }
 
-                Event.Event = header == "IMIN" ? ElriTo.EVENT_IMIN : ElriTo.EVENT_SETC;
+                Event.Event = header == "IMIN" ? DAEvent.EVENT_IMIN : DAEvent.EVENT_SETC;
                 Event.DeviceInfo = foundDevice;
                 // EventDeviceInfo is built from this packet alone, while DeviceInfo is the stored
                 // device after merging. Handlers can therefore tell what this packet reported
@@ -219,7 +219,7 @@ namespace ObleDor {
                 // WiFi packets only update devices already in the list, found by the MAC at the
                 // packet's start. An unknown MAC is logged and the packet is dropped, so WiFi data
                 // never creates a device.
-                foundDevice = GalneTo.findDevice(DataBytes, classInfo);
+                foundDevice = IP7AudioProfile.findDevice(DataBytes, classInfo);
                 if (foundDevice == null) {
                     classInfo.OutputDebug("doUdpReceive: Could not find IP7 device with MAC={0}",
                         MacAddress.ToString(DataBytes));
@@ -228,7 +228,7 @@ namespace ObleDor {
 
                 foundDevice.updateDevice(DataBytes, DeviceType.TYPE_WIFI);
 
-                Event.Event = ElriTo.EVENT_WIFI_INFORMATION;
+                Event.Event = DAEvent.EVENT_WIFI_INFORMATION;
                 Event.DeviceInfo = foundDevice;
                 // A copy of the device taken after the update, so the event carries the state as
                 // of this packet even if later packets change the stored device.
@@ -237,12 +237,12 @@ namespace ObleDor {
                 classInfo.control.OnEventImin(Event);
 
             } else if (header == "IMIA" || header == "IMIa" || header=="IMia") {
-                if (!GalneTo.isValidPacket(DataBytes)) {
+                if (!IP7AudioProfile.isValidPacket(DataBytes)) {
                     classInfo.OutputDebug("doUdpRecieve: Recieved an IP7 IMIA invalid packet");
                     return;
                 }
 
-                foundDevice = GalneTo.findDevice(DataBytes, classInfo);
+                foundDevice = IP7AudioProfile.findDevice(DataBytes, classInfo);
                 if (foundDevice == null) {
                     classInfo.OutputDebug("doUdpReceive: Could not find IP7 device with MAC={0}",
                         MacAddress.ToString(DataBytes) );
@@ -258,7 +258,7 @@ namespace ObleDor {
                     foundDevice.SR7.updateAudioProfile(DataBytes);
                 }
 
-                Event.Event = ElriTo.EVENT_IMIA;
+                Event.Event = DAEvent.EVENT_IMIA;
                 Event.DeviceInfo = foundDevice;
                 Event.EventDeviceInfo = new DeviceInterface(foundDevice);
                 Event.EventAddress = epSender;
@@ -278,7 +278,7 @@ namespace ObleDor {
                     classInfo.Devices.Add(foundDevice);
                 }
 
-                Event.Event = header == "IMIn" ? ElriTo.EVENT_IMIN : ElriTo.EVENT_SETC;
+                Event.Event = header == "IMIn" ? DAEvent.EVENT_IMIN : DAEvent.EVENT_SETC;
                 Event.DeviceInfo = foundDevice;
                 Event.EventDeviceInfo = new DeviceInterface(classInfo, DataBytes, DeviceType.TYPE_SW7);
                 Event.EventAddress = epSender;
@@ -297,7 +297,7 @@ namespace ObleDor {
                     classInfo.Devices.Add(foundDevice);
                 }
 
-                Event.Event = header == "IMin" ? ElriTo.EVENT_IMIN : ElriTo.EVENT_SETC;
+                Event.Event = header == "IMin" ? DAEvent.EVENT_IMIN : DAEvent.EVENT_SETC;
                 Event.DeviceInfo = foundDevice;
                 Event.EventDeviceInfo = new DeviceInterface(classInfo, DataBytes, DeviceType.TYPE_SR7);
                 Event.EventAddress = epSender;

@@ -11,7 +11,7 @@ namespace FindDevices
 {
     static class Program
     {
-        static void Print(PelsaTra e)
+        static void Print(DAEventArgs e)
         {
             DeviceInterface device = e.DeviceInfo;
             if (device.isIP7Device)
@@ -24,12 +24,12 @@ namespace FindDevices
                 Console.WriteLine(string.Format("{0} SR7 {1} \"{2}\" {3} v{4} {5}", e.eventName, device.Mac, device.SR7.Name,
                     device.SR7.LocalIpAddress, device.SR7.Version, device.SR7.BoardTypeString));
 
-            if (e.Event == ElriTo.EVENT_WIFI_INFORMATION)
+            if (e.Event == DAEvent.EVENT_WIFI_INFORMATION)
                 Console.WriteLine(string.Format("    WiFi: SSID \"{0}\", address {1}/{2}, {3}", device.WiFi.SSID,
                     device.WiFi.WirelessAddress, device.WiFi.WirelessSubnet, device.WiFi.Encryption));
-            if (e.Event == ElriTo.EVENT_IMIA)
+            if (e.Event == DAEvent.EVENT_IMIA)
             {
-                GalneTo profile = device.isIP7Device ? device.IP7.AudioProfile : device.isSW7Device ? device.SW7.AudioProfile : device.SR7.AudioProfile;
+                IP7AudioProfile profile = device.isIP7Device ? device.IP7.AudioProfile : device.isSW7Device ? device.SW7.AudioProfile : device.SR7.AudioProfile;
                 Console.WriteLine(string.Format("    Audio profile {0} \"{1}\", register 0x{2:x4} = {3}", profile.ProfileNumber,
                     profile.Name, profile.GetRegister(1).Register, profile.GetRegister(1).Value));
             }

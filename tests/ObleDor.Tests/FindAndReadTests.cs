@@ -22,7 +22,7 @@ namespace ObleDor.Tests
                 // Listening again, on another port, receives again.
                 Assert.True(station.Control.Listen(5002));
                 station.Control.FindDevices();
-                Assert.Equal(Station.Sr7Mac, station.WaitFor(ElriTo.EVENT_IMIN, Station.Sr7Mac).DeviceInfo.Mac);
+                Assert.Equal(Station.Sr7Mac, station.WaitFor(DAEvent.EVENT_IMIN, Station.Sr7Mac).DeviceInfo.Mac);
             }
         }
 
@@ -35,17 +35,17 @@ namespace ObleDor.Tests
                 station.Control.DeviceHandler += (sender, e) => throw new System.Exception("host handler");
                 DeviceInterface[] devices = station.ListenAndFind();
 
-                Assert.Equal("IP7 Stand-in", station.WaitFor(ElriTo.EVENT_IMIN, Station.Ip7Mac).EventDeviceInfo.IP7.Name);
-                Assert.Equal("SW7 Stand-in", station.WaitFor(ElriTo.EVENT_IMIN, Station.Sw7Mac).EventDeviceInfo.SW7.Name);
-                Assert.Equal("SR7 Stand-in", station.WaitFor(ElriTo.EVENT_IMIN, Station.Sr7Mac).EventDeviceInfo.SR7.Name);
+                Assert.Equal("IP7 Stand-in", station.WaitFor(DAEvent.EVENT_IMIN, Station.Ip7Mac).EventDeviceInfo.IP7.Name);
+                Assert.Equal("SW7 Stand-in", station.WaitFor(DAEvent.EVENT_IMIN, Station.Sw7Mac).EventDeviceInfo.SW7.Name);
+                Assert.Equal("SR7 Stand-in", station.WaitFor(DAEvent.EVENT_IMIN, Station.Sr7Mac).EventDeviceInfo.SR7.Name);
 
-                int answers = station.Events(e => e.Event == ElriTo.EVENT_IMIN).Count;
+                int answers = station.Events(e => e.Event == DAEvent.EVENT_IMIN).Count;
                 station.Control.FindDevices();
                 Thread.Sleep(1000);
 
-                Assert.True(station.Events(e => e.Event == ElriTo.EVENT_IMIN).Count >= 2 * answers);
+                Assert.True(station.Events(e => e.Event == DAEvent.EVENT_IMIN).Count >= 2 * answers);
                 Assert.Equal(3, station.Control.classInfo.Devices.Count);
-                Assert.All(station.Events(e => e.Event == ElriTo.EVENT_IMIN),
+                Assert.All(station.Events(e => e.Event == DAEvent.EVENT_IMIN),
                     e => Assert.Same(devices.Single(d => d.Mac == e.DeviceInfo.Mac), e.DeviceInfo));
             }
         }
@@ -58,9 +58,9 @@ namespace ObleDor.Tests
                 Assert.True(station.Control.Listen());
                 station.Control.FindDevices(DeviceType.TYPE_SW7);
 
-                Assert.True(station.WaitFor(ElriTo.EVENT_IMIN, Station.Sw7Mac).DeviceInfo.isSW7Device);
+                Assert.True(station.WaitFor(DAEvent.EVENT_IMIN, Station.Sw7Mac).DeviceInfo.isSW7Device);
                 Thread.Sleep(1000);
-                Assert.All(station.Events(e => e.Event == ElriTo.EVENT_IMIN), e => Assert.Equal(Station.Sw7Mac, e.DeviceInfo.Mac));
+                Assert.All(station.Events(e => e.Event == DAEvent.EVENT_IMIN), e => Assert.Equal(Station.Sw7Mac, e.DeviceInfo.Mac));
             }
         }
 
@@ -107,7 +107,7 @@ namespace ObleDor.Tests
             {
                 Assert.True(station.Control.Listen(5001));
 
-                Assert.Equal(ElriTo.EVENT_PRINT_STRING,
+                Assert.Equal(DAEvent.EVENT_PRINT_STRING,
                     station.WaitFor(e => e.PrintString == "Listen: Listening for device information on port 5001").Event);
             }
         }

@@ -35,7 +35,7 @@ namespace ObleDor.Tests
         public static readonly string DeviceAddress = Environment.GetEnvironmentVariable("OBLEDOR_LAN");
 
         public readonly Control Control = new Control();
-        readonly List<PelsaTra> events = new List<PelsaTra>();
+        readonly List<DAEventArgs> events = new List<DAEventArgs>();
 
         public Station()
         {
@@ -43,13 +43,13 @@ namespace ObleDor.Tests
             Control.GemeralHandler += Record;
         }
 
-        void Record(object sender, PelsaTra e)
+        void Record(object sender, DAEventArgs e)
         {
             lock (events)
                 events.Add(e);
         }
 
-        public List<PelsaTra> Events(Func<PelsaTra, bool> match)
+        public List<DAEventArgs> Events(Func<DAEventArgs, bool> match)
         {
             lock (events)
                 return events.Where(match).ToList();
@@ -59,11 +59,11 @@ namespace ObleDor.Tests
         /// The first event that matches after the first skip ones, waiting up to five seconds for
         /// it; fails the test if none comes.
         /// </summary>
-        public PelsaTra WaitFor(Func<PelsaTra, bool> match, int skip = 0)
+        public DAEventArgs WaitFor(Func<DAEventArgs, bool> match, int skip = 0)
         {
             for (int waited = 0; waited < 5000; waited += 20)
             {
-                PelsaTra found = Events(match).Skip(skip).FirstOrDefault();
+                DAEventArgs found = Events(match).Skip(skip).FirstOrDefault();
                 if (found != null)
                     return found;
                 Thread.Sleep(20);
@@ -71,7 +71,7 @@ namespace ObleDor.Tests
             throw new Xunit.Sdk.XunitException("the awaited event did not come");
         }
 
-        public PelsaTra WaitFor(ElriTo kind, string mac)
+        public DAEventArgs WaitFor(DAEvent kind, string mac)
         {
             return WaitFor(e => e.Event == kind && e.DeviceInfo.Mac == mac);
         }
@@ -83,16 +83,16 @@ namespace ObleDor.Tests
         {
             Assert.True(Control.Listen());
             Control.FindDevices();
-            return new string[] { Ip7Mac, Sw7Mac, Sr7Mac }.Select(mac => WaitFor(ElriTo.EVENT_IMIN, mac).DeviceInfo).ToArray();
+            return new string[] { Ip7Mac, Sw7Mac, Sr7Mac }.Select(mac => WaitFor(DAEvent.EVENT_IMIN, mac).DeviceInfo).ToArray();
         }
 
         /// <summary>
         /// Saves an edited copy, which must report success, and returns the device's EVENT_SETC
         /// answer.
         /// </summary>
-        public PelsaTra Save(DeviceInterface copy)
+        public DAEventArgs Save(DeviceInterface copy)
         {
-            Func<PelsaTra, bool> answer = e => e.Event == ElriTo.EVENT_SETC && e.DeviceInfo.Mac == copy.Mac;
+            Func<DAEventArgs, bool> answer = e => e.Event == DAEvent.EVENT_SETC && e.DeviceInfo.Mac == copy.Mac;
             int before = Events(answer).Count;
             Assert.True(copy.Save());
             return WaitFor(answer, before);

@@ -16,7 +16,7 @@ namespace ObleDor.Tests
             {
                 station.ListenAndFind();
 
-                PelsaTra report = station.WaitFor(ElriTo.EVENT_WIFI_INFORMATION, Station.Ip7Mac);
+                DAEventArgs report = station.WaitFor(DAEvent.EVENT_WIFI_INFORMATION, Station.Ip7Mac);
                 Assert.Equal("WIFI_INFORMATION", report.eventName);
                 IP7WiFiInterface wiFi = report.DeviceInfo.WiFi;
                 Assert.Equal("StandInNet", wiFi.SSID);
@@ -33,7 +33,7 @@ namespace ObleDor.Tests
                 IPEndPoint listener = (IPEndPoint)station.Control.classInfo.Adapters[0].client.Client.LocalEndPoint;
                 using (UdpClient udp = new UdpClient(new IPEndPoint(listener.Address, 0)))
                     udp.Send(apReport, apReport.Length, listener);
-                report = station.WaitFor(e => e.Event == ElriTo.EVENT_WIFI_INFORMATION && e.EventAddress.Address.Equals(listener.Address));
+                report = station.WaitFor(e => e.Event == DAEvent.EVENT_WIFI_INFORMATION && e.EventAddress.Address.Equals(listener.Address));
                 Assert.Equal("StandInNet", report.DeviceInfo.WiFi.SSID);
                 Assert.Equal("StandInNet", report.DeviceInfo.MakeCopy().WiFi.SSID);
             }
@@ -46,9 +46,9 @@ namespace ObleDor.Tests
             {
                 DeviceInterface[] devices = station.ListenAndFind();
                 foreach (string mac in new[] { Station.Ip7Mac, Station.Sw7Mac, Station.Sr7Mac })
-                    station.WaitFor(ElriTo.EVENT_IMIA, mac);
+                    station.WaitFor(DAEvent.EVENT_IMIA, mac);
 
-                GalneTo[] profiles = { devices[0].IP7.AudioProfile, devices[1].SW7.AudioProfile, devices[2].SR7.AudioProfile };
+                IP7AudioProfile[] profiles = { devices[0].IP7.AudioProfile, devices[1].SW7.AudioProfile, devices[2].SR7.AudioProfile };
                 for (int unit = 0; unit < 3; unit++)
                 {
                     Assert.Equal(unit + 1, profiles[unit].ProfileNumber);

@@ -31,15 +31,15 @@ namespace ObleDor.Tests
                 Family(copy).Name = "Saved " + name;
                 Family(copy).DoorSeconds = (ushort)7;
 
-                PelsaTra saved = station.Save(copy);
+                DAEventArgs saved = station.Save(copy);
                 Assert.Equal("SETC", saved.eventName);
                 Assert.Equal("Saved " + name, (string)Family(saved.EventDeviceInfo).Name);
                 Assert.Equal(7, (int)Family(saved.DeviceInfo).DoorSeconds);
 
-                Func<PelsaTra, bool> answer = e => e.Event == ElriTo.EVENT_IMIN && e.DeviceInfo.Mac == found.Mac;
+                Func<DAEventArgs, bool> answer = e => e.Event == DAEvent.EVENT_IMIN && e.DeviceInfo.Mac == found.Mac;
                 int before = station.Events(answer).Count;
                 station.Control.FindDevices();
-                PelsaTra again = station.WaitFor(answer, before);
+                DAEventArgs again = station.WaitFor(answer, before);
                 Assert.Equal("Saved " + name, (string)Family(again.EventDeviceInfo).Name);
                 Assert.Equal(7, (int)Family(again.EventDeviceInfo).DoorSeconds);
 

@@ -9,9 +9,9 @@ namespace ObleDor
     /// Carries one device event; DeviceInfo and EventDeviceInfo can refer to different
     /// DeviceInterface objects.
     /// </summary>
-    public class PelsaTra : EventArgs
+    public class DAEventArgs : EventArgs
         {
-        public ElriTo Event;
+        public DAEvent Event;
         public string eventName;
         public bool eventStatus;
 

@@ -6,7 +6,7 @@ namespace ObleDor
     /// Parsed form of a 462-byte audio profile packet: MAC at 0, profile number at 6, 6 option
     /// bytes at 8, a 64-byte name at 14, then 128 three-byte registers from 78.
     /// </summary>
-    public class GalneTo
+    public class IP7AudioProfile
         {
 
         MacAddress mac;
@@ -27,7 +27,7 @@ namespace ObleDor
         /// The copy reparses the source packet, so the copy is read-only and an edited Name in the
         /// source is not carried over.
         /// </summary>
-        public GalneTo(GalneTo profile)
+        public IP7AudioProfile(IP7AudioProfile profile)
             {
             if (!update(profile.byPacket))
                 throw new Exception(string.Format(
@@ -36,7 +36,7 @@ namespace ObleDor
             }
 
 
-        public GalneTo(byte[] packet)
+        public IP7AudioProfile(byte[] packet)
             {
             if (!update(packet))
                 throw new Exception(string.Format(
@@ -65,18 +65,18 @@ namespace ObleDor
 
             mac = new MacAddress(packet, 0);
 
-            nProfileNumber = ElbeVik.getUInt16(packet, 6);
+            nProfileNumber = PacketUtils.getUInt16(packet, 6);
 
             Buffer.BlockCopy(packet, 8, byOptions, 0, 6);
 
-            sName = ElbeVik.ArrayToString(packet, 14, 64);
+            sName = PacketUtils.ArrayToString(packet, 14, 64);
 
             // Each register is a little-endian 16-bit address followed by a one-byte value, e.g.
             // register 5 starts at 78+15=93.
             for(int i=0; i< 128; i++)
                 {
                 audioProfileRegisters[i] = new AudioProfileReg(
-                    ElbeVik.getUInt16(packet, 78 + (i * 3)),
+                    PacketUtils.getUInt16(packet, 78 + (i * 3)),
                     packet[78 +(i*3) + 2]);
                 }
 

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace ObleDor
     {
-    public class ElbeVik
+    public class PacketUtils
         {
         #region "Host/Nbo operations"
 
