@@ -37,8 +37,6 @@ namespace ObleDor
 
             try
                 {
-                string PhysicalAddress = nic.GetPhysicalAddress().ToString();
-     
                 foreach (UnicastIPAddressInformation unicast in nic.GetIPProperties().UnicastAddresses)
                     {
                     if (unicast.Address.AddressFamily == AddressFamily.InterNetwork)
@@ -57,7 +55,7 @@ namespace ObleDor
                 // Binding to the interface address rather than Any makes sends leave through this
                 // interface, which is what lets discovery reach every subnet when one Adapter
                 // exists per interface.
-                endPoint = new IPEndPoint(IPAddress.Parse(current_address.Address.ToString()), port);
+                endPoint = new IPEndPoint(current_address.Address, port);
                 client = new UdpClient(endPoint);
 
                 // Joining the discovery group lets this socket receive replies sent to the same
@@ -161,8 +159,7 @@ namespace ObleDor
             {
             foreach (UnicastIPAddressInformation unicast in adptr.nic.GetIPProperties().UnicastAddresses)
                 {
-                string addr = unicast.Address.ToString();
-                if (unicast.Address.ToString() == adapterAddress.ToString())
+                if (unicast.Address.ToString() == addrStr)
                     {
                     return adptr; 
                     }

@@ -39,9 +39,7 @@ namespace ObleDor
             get
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                Version version = new Version(1, 0);
-                version = assembly.GetName().Version;
-                return version.ToString();
+                return assembly.GetName().Version.ToString();
             }
         }
 
@@ -60,9 +58,6 @@ namespace ObleDor
         /// </summary>
         public bool Listen(int port)
         {
-            Assembly assembly = Assembly.GetExecutingAssembly();
-            Version version = new Version(1, 0);
-            version = assembly.GetName().Version;
             if (classInfo.bListening)
             {
                 StopListen();

@@ -1,3 +1,4 @@
+using DACoreClassLibrary;
 using System;
 using System.Net;
 using System.Text;
@@ -1811,7 +1812,7 @@ namespace ObleDor
         {
             get
             {
-                return BoardType == 15;
+                return BoardType == (uint)BOARDTYPES.BOARDTYPE_MZC;
             }
         }
         /// <summary>

@@ -171,7 +171,7 @@ namespace ObleDor
 
                 // Now get the best interface for this IP address (this is how Windows does route lookup)
                 addr = new Win32ApiCalls.SockAddr();
-                addr.sin_family = 2; // AddressFamily.InterNetwork
+                addr.sin_family = (short)AddressFamily.InterNetwork;
                 addr.sin_addr.S_addr = uiDestIpAddr;
 
                 UInt32 interfaceIndex = 0;
@@ -236,7 +236,6 @@ namespace ObleDor
 
         private static NetworkInterface GetNetworkInterfaceByIndex(UInt32 index, UInt32 address)
         {
-            NetworkInterface result = null;
             IPv4InterfaceProperties ipv4 = null;
 
             bool isLoopback = false;
@@ -274,7 +273,7 @@ namespace ObleDor
                 }
             }
             // Returns null when no interface matches.
-            return result;
+            return null;
         }
 
         private static string GetNetworkAddressByIndex(UInt32 index, UInt32 addr)
@@ -324,7 +323,7 @@ namespace ObleDor
             }
             if (unic == null)
             {
-                addrResult = new IPAddress((Int64)0);
+                addrResult = IPAddress.Any;
             }
             else
             {

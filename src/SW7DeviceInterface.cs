@@ -279,7 +279,7 @@ namespace ObleDor
             byConfig = new byte[configSize];
             System.Buffer.BlockCopy(config, 0, byConfig, 0, configSize);
 
-            nConfigType = (uint)config[6];
+            nConfigType = config[6];
 
             // The MAC comes from the first bytes of the packet. Offset 6 holds the config type.
             mac = new MacAddress(config, 0);
@@ -330,7 +330,7 @@ namespace ObleDor
             ipAddr = new System.Net.IPAddress(address);
             sDnsAddress2 = ipAddr.ToString();
 
-            nVolume = (uint)config[94];
+            nVolume = config[94];
             bDebugMulticast = (config[96] != 0);
 
             address = PacketUtils.getUInt32(config, 97);
@@ -338,7 +338,7 @@ namespace ObleDor
             sDebugAddress = ipAddr.ToString();
 
             bIGMPv3 = (config[101] != 0);
-            defaultMicrophone = (uint)config[102];
+            defaultMicrophone = config[102];
 
             address = PacketUtils.getUInt32(config, 103);
             ipAddr = new System.Net.IPAddress(address);
@@ -347,8 +347,8 @@ namespace ObleDor
 
             // Only 16 bits are stored for the NIC options, even though the field is a uint.
             nNicOptions = PacketUtils.getUInt16(config, 92);
-            nBoardType = (uint)config[109];
-            nAgcMicLevel = (uint)config[110];
+            nBoardType = config[109];
+            nAgcMicLevel = config[110];
             // The 32-bit blind options are split across the packet: the low 16 bits are at offset
             // 88 and the high 16 bits at offset 153. Example: 0x02000200 reads as 0x0200 at 88 and
             // 0x0200 at 153. SaveToArray splits them the same way.
@@ -359,8 +359,8 @@ namespace ObleDor
             sWebPassword = PacketUtils.ArrayToString(config, 135, 16);
             bBeepOnConnection = (config[151] != 0);
             nIntercomOptionsBlind |= (uint)PacketUtils.getUInt16(config, 153) << 16;
-            BGMusicRate = (uint)config[158];
-            nRingVolume = (uint)config[159];
+            BGMusicRate = config[158];
+            nRingVolume = config[159];
             // 64-bit mask of values written by the CFG file. It is read-only here and copied back
             // unchanged.
             nWroteBits = PacketUtils.getUInt64(config, 160);
@@ -382,10 +382,10 @@ namespace ObleDor
             sSipServer2 = PacketUtils.ArrayToString(config, 540, 48);
             nSipServerPort2 = PacketUtils.getUInt16(config, 588);
             sSipOpenDoor = PacketUtils.ArrayToString(config, 590, 4);
-            nSipTimeout = (uint)config[594];
-            nSipRegisterResendMaxTime = (uint)config[595];
-            nSipKeepAlivePeriod = (uint)config[596];
-            nSipRegisterRetryTimeout = (uint)config[597];
+            nSipTimeout = config[594];
+            nSipRegisterResendMaxTime = config[595];
+            nSipKeepAlivePeriod = config[596];
+            nSipRegisterRetryTimeout = config[597];
             nIntercomOptionsBlind2 = PacketUtils.getUInt16(config, 598);
 
             sInformaCastDomain = PacketUtils.ArrayToString(config, 600, 64);
@@ -397,7 +397,7 @@ namespace ObleDor
             nMZCVersion = PacketUtils.ntohs(PacketUtils.getUInt16(config, 764));
             // The zone count sits at offset 664, directly before the eight zone groups. It is
             // never written back.
-            nMzcZoneCount = (uint)config[664];
+            nMzcZoneCount = config[664];
 
             // The zone data ends at offset 760 (665 + 8 × 12). A packet shorter than that leaves
             // byMzcZones null and nMzcZonesSpecified at its prior value.
@@ -407,7 +407,7 @@ namespace ObleDor
                 return;
             }           
 
-            nMzcZonesSpecified = (uint)config[761];
+            nMzcZonesSpecified = config[761];
             byMzcZones = new byte[8][];
 
             for (int i = 0; i < 8; i++)
@@ -542,12 +542,12 @@ namespace ObleDor
         /// </summary>
         internal void loadRelayTypesComboBoxData()
         {
-            relayTypes.Add(new ComboBoxData("Factory Defaults", (int)0));
-            relayTypes.Add(new ComboBoxData("Door / Relay Output", (int)1));
+            relayTypes.Add(new ComboBoxData("Factory Defaults", 0));
+            relayTypes.Add(new ComboBoxData("Door / Relay Output", 1));
             // The relay type values skip 2. The list position is therefore not the stored value;
             // use the value field.
-            relayTypes.Add(new ComboBoxData("Activate On...", (int)3));
-            relayTypes.Add(new ComboBoxData("Activate On PTT", (int)4));
+            relayTypes.Add(new ComboBoxData("Activate On...", 3));
+            relayTypes.Add(new ComboBoxData("Activate On PTT", 4));
         }
 
         /// <summary>
@@ -555,9 +555,9 @@ namespace ObleDor
         /// </summary>
         internal void loadAudioInputTypesComboBoxData()
         {
-            audioInputTypes.Add(new ComboBoxData("Microphone", (int)0));
-            audioInputTypes.Add(new ComboBoxData("Line in", (int)1));
-            audioInputTypes.Add(new ComboBoxData("Line-In Idle Audio", (int)2));
+            audioInputTypes.Add(new ComboBoxData("Microphone", 0));
+            audioInputTypes.Add(new ComboBoxData("Line in", 1));
+            audioInputTypes.Add(new ComboBoxData("Line-In Idle Audio", 2));
         }
 
         /// <summary>
@@ -567,10 +567,10 @@ namespace ObleDor
         {
             // Entries show sample rates, but the stored value is the index 0–3 saved as
             // BGMusicRate.
-            backGroundMusicRateTypes.Add(new ComboBoxData("8000", (int)0));
-            backGroundMusicRateTypes.Add(new ComboBoxData("11025", (int)1));
-            backGroundMusicRateTypes.Add(new ComboBoxData("16000", (int)2));
-            backGroundMusicRateTypes.Add(new ComboBoxData("22050", (int)3));
+            backGroundMusicRateTypes.Add(new ComboBoxData("8000", 0));
+            backGroundMusicRateTypes.Add(new ComboBoxData("11025", 1));
+            backGroundMusicRateTypes.Add(new ComboBoxData("16000", 2));
+            backGroundMusicRateTypes.Add(new ComboBoxData("22050", 3));
         }
 
         /// <summary>
@@ -580,8 +580,8 @@ namespace ObleDor
         {
             // Each microphone entry also carries the network audio payload type matching that
             // encoding.
-            micTypes.Add(new ComboBoxData("PCM", (int)0, (int)NetworkAudio.AudioPayloadType.PAYLOAD_L16));
-            micTypes.Add(new ComboBoxData("uLaw", (int)1, (int)NetworkAudio.AudioPayloadType.PAYLOAD_ULAW));
+            micTypes.Add(new ComboBoxData("PCM", 0, (int)NetworkAudio.AudioPayloadType.PAYLOAD_L16));
+            micTypes.Add(new ComboBoxData("uLaw", 1, (int)NetworkAudio.AudioPayloadType.PAYLOAD_ULAW));
         }
 
         #endregion

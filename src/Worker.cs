@@ -83,7 +83,6 @@ namespace ObleDor {
                     }
                     catch (Exception) {
                     }
-                    NewEvent = null;
                 }
                 else {
                     // With an empty queue this waits 1 ms per check, which bounds event latency at
