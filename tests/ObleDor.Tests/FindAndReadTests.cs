@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObleDor.Tests
 {
-    // Jobs 1 to 4 and 11, through Control on the private LAN against the device stand-in.
+    // Listening, finding, reading and logging, through Control on the private LAN against the device stand-in.
     public class FindAndReadTests
     {
         [LanFact]

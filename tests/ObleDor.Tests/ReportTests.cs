@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObleDor.Tests
 {
-    // Jobs 9 and 10: the WiFi and audio-profile reports the stand-in sends after its answers.
+    // The WiFi and audio-profile reports the stand-in sends after its answers.
     public class ReportTests
     {
         [LanFact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObleDor.Tests
 {
-    // Jobs 5 to 8, through Control on the private LAN against the device stand-in.
+    // Editing and saving each family, through Control on the private LAN against the device stand-in.
     public class SaveTests
     {
         static dynamic Family(DeviceInterface device)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ObleDor.Tests
 {
-    // Job 12: no network is touched; a Control only lists the adapters when it is created.
+    // Version and MD5: no network is touched; a Control only lists the adapters when it is created.
     public class VersionAndHashTests
     {
         [Fact]
